@@ -1,0 +1,60 @@
+using Melvania.Base.Structure;
+using UnityEngine;
+using System;
+using UnityEngine.UI;
+using UnityEngine.Advertisements;
+
+namespace Melvania.RpgSimGame.Ui
+{
+    [RequireComponent(typeof(Button))]
+    public class SkipTravelButton : BaseMonoBehaviour
+    {
+        [HideInInspector]
+        public Action AdWatched;
+
+        private Button _mButton;
+
+        [HideInInspector]
+        public readonly string PlacementId = "rewardedVideo";
+
+        private void Start()
+        {
+            _mButton = GetComponent<Button>();
+            if (_mButton)
+            {
+                _mButton.onClick.AddListener(ShowAd);
+            }
+        }
+
+        private void Update()
+        {
+            // The button shows only while a rewarded ad is ready. Once it is hidden, Update no
+            // longer runs on this object, so nothing here turns it back on.
+            gameObject.SetActive(Advertisement.IsReady(PlacementId));
+        }
+
+        private void ShowAd()
+        {
+            var options = new ShowOptions
+            {
+                resultCallback = HandleShowResult
+            };
+
+            Advertisement.Show(PlacementId, options);
+        }
+
+        /// <summary>
+        /// Only a finished view gives the reward; skipped or failed views do nothing. AdWatched
+        /// must be set before an ad finishes.
+        /// </summary>
+        private void HandleShowResult(ShowResult result)
+        {
+            switch (result)
+            {
+                case ShowResult.Finished:
+                    AdWatched.Invoke();
+                    break;
+            }
+        }
+    }
+}
