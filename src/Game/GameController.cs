@@ -94,7 +94,7 @@ namespace Melvania.RpgSimGame.Game
                 // actually added.
                 AddStarterItems();
                 // A save taken during a timed wait resumes on the wait screen instead of the map.
-                if (Player.WaitInfo.Type != DurationType.None)
+                if (Player.WaitInfo.Type != WaitType.None)
                 {
                     _uiController.Show("WaitPanel");
                 }

@@ -8,6 +8,7 @@ namespace Melvania.RpgSimGame.Ui {
         #region Variables
         public CameraDragInput CameraDragInput;
         public bool Showing = false;
+        public Vector3 CameraPos;
         #endregion
 
         public virtual void Show() {

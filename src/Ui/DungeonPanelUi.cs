@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Bs.Base.Helper;
-using Bs.Base.Controller;
-using Bs.Base.Structure;
+using Melvania.Base.Helper;
+using Melvania.Base.Controller;
+using Melvania.Base.Structure;
 using Melvania.RpgSimGame.Map;
 using Melvania.RpgSimGame.Entity;
 using Melvania.RpgSimGame.Game;

@@ -13,6 +13,7 @@ namespace Melvania.RpgSimGame.Ui
         private UiController _uiController;
         private int _currentIndex;
         private IEnumerator _animation;
+        private List<Vector3> _camTargets;
 
         public override void Show()
         {

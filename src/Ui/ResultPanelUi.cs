@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Melvania.Base.Controller;
-using Melvania.Base.Enum;
 using Melvania.Base.Structure;
 using Melvania.RpgSimGame.Database;
 using Melvania.RpgSimGame.Entity;

@@ -4,7 +4,6 @@ using Melvania.Base.Structure;
 using Melvania.RpgSimGame.Game;
 using Melvania.RpgSimGame.Map;
 using Melvania.RpgSimGame.Ui;
-using Melvania.RpgSimGame.Ui.Dungeon;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,6 +2,7 @@ using Melvania.Base.Controller;
 using Melvania.Base.Helper;
 using Melvania.Base.Structure;
 using Melvania.RpgSimGame.Database;
+using Melvania.RpgSimGame.Entity;
 using Melvania.RpgSimGame.Map;
 using System;
 using System.Collections.Generic;

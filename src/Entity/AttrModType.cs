@@ -1,0 +1,7 @@
+namespace Melvania.RpgSimGame.Entity
+{
+    public enum AttrModType
+    {
+        Direct, Percent
+    }
+}

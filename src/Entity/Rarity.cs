@@ -1,0 +1,7 @@
+namespace Melvania.RpgSimGame.Entity
+{
+    public enum Rarity
+    {
+        Common, Rare, Epic, Legendary
+    }
+}

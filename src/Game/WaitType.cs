@@ -1,0 +1,7 @@
+namespace Melvania.RpgSimGame.Game
+{
+    public enum WaitType
+    {
+        None, Town, Dungeon
+    }
+}

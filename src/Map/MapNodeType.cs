@@ -1,0 +1,7 @@
+namespace Melvania.RpgSimGame.Map
+{
+    public enum MapNodeType
+    {
+        Town, Dungeon
+    }
+}
