@@ -190,8 +190,8 @@ namespace Melvania.RpgSimGame.Game
         }
 
         /// <summary>
-        /// Gives three dark orbs only to players whose save has CameFromVersion below 2. It adds
-        /// again each time it runs while that stays below 2.
+        /// Gives three dark orbs only to players whose save has CameFromVersion below 2, then marks
+        /// the player as version 2 so that a later load adds none.
         /// </summary>
         public void AddStarterItems()
         {
@@ -201,6 +201,8 @@ namespace Melvania.RpgSimGame.Game
                 {
                     Player.Inventory.Add(_databaseController.ItemDatabase.GetDarkOrb());
                 }
+
+                Player.CameFromVersion = 2;
             }
         }
     }
