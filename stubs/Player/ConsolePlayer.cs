@@ -76,10 +76,13 @@ namespace Melvania.Player
             for (var i = 0; i < count && !Host.QuitRequested; i++) Host.Frame();
         }
 
-        /// <summary>A UI click: the Button's onClick and the pointer-click handlers, then one frame.</summary>
+        /// <summary>A UI click: a press over the UI for one frame, then the Button's onClick and the pointer-click handlers, then one frame.</summary>
         public static string Click(GameObject go)
         {
             if (!go.activeInHierarchy) return "not active: " + PathOf(go);
+            Host.Pointer(Input.mousePosition, true, true, true);
+            Host.Frame();
+            Host.Pointer(Input.mousePosition, false, false);
             var handlers = Host.ComponentsOf(go).ToList();
             Guard(() =>
             {

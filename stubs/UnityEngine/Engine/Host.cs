@@ -266,12 +266,13 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The player's input: a press at a screen point, the held pointer, a key.</summary>
-        public static void Pointer(Vector3 screenPosition, bool down, bool held)
+        /// <summary>The player's input: a press at a screen point, the held pointer, whether it is over the UI, a key.</summary>
+        public static void Pointer(Vector3 screenPosition, bool down, bool held, bool overUi = false)
         {
             Input.mousePosition = screenPosition;
             Input.MouseDown = down;
             Input.MouseHeld = held;
+            EventSystems.EventSystem.current.PointerOverUi = overUi;
         }
 
         public static void Key(KeyCode key) => Input.KeysDown.Add(key);

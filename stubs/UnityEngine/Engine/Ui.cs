@@ -28,8 +28,10 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current { get; } = new EventSystem();
 
-        /// <summary>The player's taps are in the world; UI clicks go straight to the widget.</summary>
-        public bool IsPointerOverGameObject() => false;
+        internal bool PointerOverUi;
+
+        /// <summary>True while the player presses for a UI click, false for a tap in the world.</summary>
+        public bool IsPointerOverGameObject() => PointerOverUi;
     }
 
     public class PointerEventData
