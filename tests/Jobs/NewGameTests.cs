@@ -1,20 +1,46 @@
+using System.Linq;
+using Melvania.Base.Structure;
+using Melvania.Player;
 using Melvania.RpgSimGame.Game;
+using UnityEngine;
 using Xunit;
 
 namespace Melvania.Tests.Jobs
 {
     public class NewGameTests : GameTest
     {
+        private const string Starter = "Canvas/StarterPanel/";
+        private const string Note = "Canvas/NotificationPanel/Panel/";
+
         [Fact]
-        public void NewGameShowsTheMapOnTheStartingTownAndSaves()
+        public void StartNeedsAClassAndANameThenShowsTheNotesAndTheMapAndSaves()
         {
-            NewGame();
+            Until("Canvas/MenuPanel");
+            Run("click Canvas/MenuPanel/BottomPanel/StartButton");
+            var holders = Host.ChildrenOf(Find(Starter + "StartingClassScrollView/Viewport/StartingClassPanel"));
+            Assert.Equal(new[] { "Soldier", "Priest", "Doctor", "Student" }, holders.Select(x => TravelSteps.Text(ConsolePlayer.PathOf(x) + "/Name")));
 
+            Run("type " + Starter + "HeroNameInputField Bea");
+            Run("click " + Starter + "StartButton");
+            Run($"click {Starter}StartingClassScrollView/Viewport/StartingClassPanel/StartingClassHolder(Clone)[2]");
+            Run("type " + Starter + "HeroNameInputField");
+            Run("click " + Starter + "StartButton");
+            Assert.True(Active("Canvas/StarterPanel"));
+            Assert.Null(Game.Player);
+            Assert.Null(BaseMonoBehaviour.Get<SaveController>().Load());
+
+            Run("type " + Starter + "HeroNameInputField Bea");
+            Run("click " + Starter + "StartButton");
             Assert.True(Active("Canvas/MapPanel"));
-            Assert.Equal("Haven", Game.Player.CurrentTown);
-            Assert.NotNull(BaseLoad());
-        }
+            Assert.Equal(("Doctor", "Bea", "Haven"), (Game.Player.Hero.EntityName, Game.Player.Hero.NickName, Game.Player.CurrentTown));
+            Assert.Equal("Bea", BaseMonoBehaviour.Get<SaveController>().Load().Hero.NickName);
+            foreach (var opening in new[] { "My journey has begun!", "half wracked hotel", "deserted places" })
+            {
+                Assert.Contains(opening, TravelSteps.Text(Note + "Text"));
+                Run("click " + Note + "OkButton");
+            }
 
-        private static object BaseLoad() => Melvania.Base.Structure.BaseMonoBehaviour.Get<SaveController>().Load();
+            Assert.False(Active("Canvas/NotificationPanel"));
+        }
     }
 }

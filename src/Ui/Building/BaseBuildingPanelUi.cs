@@ -32,11 +32,12 @@ namespace Melvania.RpgSimGame.Ui.Building
 			_gameController = Get<GameController>();
 			_notificationController = Get<NotificationController>();
 			// The tutorial flag is set only after the note is shown, so each building type shows
-			// its note once. The flag is not saved here.
+			// its note once, and it is saved so that a restart does not show the note again.
 			if (!_gameController.Player.BuildingTutCheck[building.TypeVal])
 			{
 				_notificationController.Show(GameConfig.BuildingTuts[building.TypeVal], "building_" + building.Type.ToLower());
 				_gameController.Player.BuildingTutCheck[building.TypeVal] = true;
+				_gameController.SaveGame();
 			}
 		}
 

@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Melvania.Base.Helper;
+using Melvania.Base.Structure;
+using Melvania.Player;
+using Melvania.RpgSimGame.Database;
+using Melvania.RpgSimGame.Game;
+using Melvania.RpgSimGame.Map;
+using UnityEngine;
+using Xunit;
+
+namespace Melvania.Tests.Jobs
+{
+    /// <summary>Steps on the map and the wait, shared by the map, travel and start tests.</summary>
+    internal static class TravelSteps
+    {
+        public const string Note = "Canvas/NotificationPanel/Panel/";
+        public const string OrbButton = "Canvas/WaitPanel/BottomPanel/DarkOrbButton";
+
+        public static string Text(string path) => ConsolePlayer.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+
+        /// <summary>The path of the map node (town or dungeon) showing that name.</summary>
+        public static string Node(string name) => ConsolePlayer.PathOf(Host.ChildrenOf(ConsolePlayer.Find("_Map"))
+            .First(x => Host.ChildrenOf(x).Any(c => c.name == "NameText" && c.GetComponent<TextMesh>().text == name)));
+
+        public static void TravelTo(string dungeon)
+        {
+            ConsolePlayer.Run("tap " + Node(dungeon));
+            ConsolePlayer.Run("click Canvas/MapPanel/TravelToDungeonButton");
+        }
+
+        /// <summary>The texts of the notes shown one after another, each closed by OK.</summary>
+        public static List<string> Notes()
+        {
+            var notes = new List<string>();
+            while (ConsolePlayer.Find("Canvas/NotificationPanel").activeInHierarchy && notes.Count < 10)
+            {
+                notes.Add(Text(Note + "Text"));
+                ConsolePlayer.Run("click " + Note + "OkButton");
+            }
+
+            return notes;
+        }
+
+        public static string Printed(Action action)
+        {
+            var console = Console.Out;
+            var printed = new StringWriter();
+            Console.SetOut(printed);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            return printed.ToString();
+        }
+
+        public static RpgSimGame.Entity.Player Saved() => BaseMonoBehaviour.Get<SaveController>().Load();
+
+        public static int Orbs() => Game.Player.Inventory.Count(x => x.Id == "DarkOrb");
+
+        private static GameController Game => BaseMonoBehaviour.Get<GameController>();
+    }
+
+    public class MapTests : GameTest
+    {
+        [Fact]
+        public void TapsSelectOnlyLinkedNodesAndTheMapShowsTicksOrbsCameraAndTown()
+        {
+            NewGame();
+            var map = BaseMonoBehaviour.Get<MapController>();
+            var marker = Find("_Map/MapSelectedIndicator").transform;
+            Func<string, string, Color> line = (a, b) => map.TravelLines
+                .First(x => x.LocId1 == a && x.LocId2 == b || x.LocId1 == b && x.LocId2 == a).LineObj.GetComponent<SpriteRenderer>().color;
+            var target = GameConfig.MapTargetMarkerColor.Convert();
+
+            Run("tap " + TravelSteps.Node("Camford"));
+            Assert.Equal(Find(TravelSteps.Node("Camford")).transform.localPosition.x, marker.localPosition.x);
+            Assert.True(Active("Canvas/MapPanel/TravelToTownButton"));
+            Assert.False(Active("Canvas/MapPanel/TravelToDungeonButton"));
+            Assert.Equal(target, line("Haven", "Camford"));
+
+            Run("tap " + TravelSteps.Node("Sewers"));
+            var sewers = Find(TravelSteps.Node("Sewers")).transform.localPosition;
+            Assert.Equal((sewers.x, sewers.y), (marker.localPosition.x, marker.localPosition.y));
+            Assert.True(Active("Canvas/MapPanel/TravelToDungeonButton"));
+            Assert.False(Active("Canvas/MapPanel/TravelToTownButton"));
+            Assert.Equal(target, line("Haven", "RatSewers"));
+            Assert.Equal(GameConfig.MapCurrentMarkerColor.Convert(), line("Haven", "Camford"));
+
+            Run("tap " + TravelSteps.Node("Grimwater"));
+            Run("tap " + TravelSteps.Node("Abandoned Mall"));
+            Assert.Equal((sewers.x, sewers.y), (marker.localPosition.x, marker.localPosition.y));
+            Assert.True(Active("Canvas/MapPanel/TravelToDungeonButton"));
+            Assert.Equal(target, line("Haven", "RatSewers"));
+
+            foreach (var dungeon in map.CurrentMap.Dungeons)
+            {
+                Assert.Equal(Game.Player.CompletedDungeons.Contains(dungeon.Id), Active(TravelSteps.Node(dungeon.Name) + "/Tick"));
+            }
+
+            Assert.Equal("3 (+ADD)", TravelSteps.Text("Canvas/MapPanel/BuyDarkOrbsButton/Text"));
+            var camera = Camera.main.transform.position;
+            Run("drag 100 50");
+            Assert.True(Camera.main.transform.position.x < camera.x && Camera.main.transform.position.y < camera.y);
+            Run("click Canvas/MapPanel/GoToTownButton");
+            Assert.True(Active("Canvas/TownPanel"));
+        }
+
+        [Fact]
+        public void TravelIsRefusedByLevelAndByDungeonThenWaitsAndArrives()
+        {
+            NewGame();
+            Run("tap " + TravelSteps.Node("Camford"));
+            Run("click Canvas/MapPanel/TravelToTownButton");
+            Assert.Contains("Reach level 4", TravelSteps.Text(TravelSteps.Note + "Text"));
+            Run("click " + TravelSteps.Note + "OkButton");
+            Game.Player.Hero.AdjustToLevel(4);
+            Game.Player.CompletedDungeons.Remove("RatNest");
+            Run("click Canvas/MapPanel/TravelToTownButton");
+            Assert.Contains("\"Rat Nest\"", TravelSteps.Text(TravelSteps.Note + "Text"));
+            Run("click " + TravelSteps.Note + "OkButton");
+            Assert.Equal(WaitType.None, Game.Player.WaitInfo.Type);
+
+            Game.Player.CompletedDungeons.Add("RatNest");
+            var printed = TravelSteps.Printed(() => Run("click Canvas/MapPanel/TravelToTownButton"));
+            Assert.Contains("[notification] at", printed);
+            Assert.Contains("Travel Completed!", printed);
+            Assert.Equal("Travelling to Camford", TravelSteps.Text("Canvas/WaitPanel/TopPanel/DestinationText"));
+            Assert.Equal((WaitType.Town, "Camford"), (TravelSteps.Saved().WaitInfo.Type, TravelSteps.Saved().WaitInfo.DestinationId));
+
+            Run("click " + TravelSteps.OrbButton);
+            Until("Canvas/TownPanel", 5);
+            Assert.Equal("Camford", TravelSteps.Text("Canvas/TownPanel/TopPanel/TownNameText"));
+            Assert.Equal("Camford", Game.Player.CurrentTown);
+            Assert.Contains("Camford", Game.Player.TraveledTowns);
+            Assert.Equal(("Camford", WaitType.None), (TravelSteps.Saved().CurrentTown, TravelSteps.Saved().WaitInfo.Type));
+        }
+
+        [Fact]
+        public void ScavengeReplaysTheRunThenBackAddsTheResultFirstClearSixfold()
+        {
+            NewGame();
+            TravelSteps.TravelTo("Sewers");
+            Assert.Equal("Scavenging Sewers", TravelSteps.Text("Canvas/WaitPanel/TopPanel/DestinationText"));
+            var result = Game.Player.WaitInfo.TravelResult;
+            Run("click " + TravelSteps.OrbButton);
+
+            var names = new HashSet<string>();
+            var effects = false;
+            for (var i = 0; i < 10000 && !Active("Canvas/ResultPanel"); i++)
+            {
+                Run("frames 1");
+                foreach (var go in Host.ChildrenOf(Find("_Dungeon")))
+                {
+                    effects |= go.name == "DungeonEffect(Clone)";
+                    if (go.name == "DungeonEntity(Clone)") names.Add(Host.ChildrenOf(go).First(x => x.name == "EntityName").GetComponent<TextMesh>().text);
+                }
+            }
+
+            Assert.Superset(new HashSet<string> { "Ash", "Rat" }, names);
+            Assert.True(effects);
+            var feed = TravelSteps.Text("Canvas/DungeonPanel/BottomPanel/CombatFeedMask/Text");
+            Assert.Contains("Ash used", feed);
+            Assert.Equal(result.GainedItems.Any(x => x.Id != "DarkOrb"), feed.Contains("Looted corpse of"));
+
+            Assert.True(result.Done);
+            Assert.Equal("Scavenge Successful!", TravelSteps.Text("Canvas/ResultPanel/TopPanel/ResultHeadingText"));
+            Assert.Equal($"+{result.GainedXp} XP", TravelSteps.Text("Canvas/ResultPanel/MiddlePanel/GainedXpText"));
+            Assert.Equal($"+{result.GainedCredits} Credits", TravelSteps.Text("Canvas/ResultPanel/MiddlePanel/GainedCreditsText"));
+            var loot = Host.ChildrenOf(Find("Canvas/ResultPanel/MiddlePanel/LootPanel/Viewport/Content"));
+            Assert.Equal(result.GainedItems.Select(x => x.Name), loot.Select(x => TravelSteps.Text(ConsolePlayer.PathOf(x) + "/Text")));
+
+            Run("click Canvas/ResultPanel/BottomPanel/BackToTownButton");
+            var notes = TravelSteps.Notes();
+            Assert.Contains(BaseMonoBehaviour.Get<DatabaseController>().CompanionDatabase.Companions.First(x => x.Id == "CMilo").JoinText, notes);
+            Assert.Contains(Game.Player.Companions, x => x.Id == "CMilo");
+            Assert.Equal(10 + result.GainedCredits, Game.Player.Credits);
+            Assert.All(result.GainedItems, x => Assert.Contains(x, Game.Player.Inventory));
+            Assert.Contains("RatSewers", Game.Player.DiscoveredDungeons);
+            Assert.Contains("RatSewers", Game.Player.CompletedDungeons);
+            Assert.True(Active(TravelSteps.Node("Sewers") + "/Tick"));
+            Assert.True(Active("Canvas/MapPanel"));
+            Assert.Equal((WaitType.None, Game.Player.Credits), (TravelSteps.Saved().WaitInfo.Type, TravelSteps.Saved().Credits));
+
+            // Sewers (level 1) gives 24 XP and 6 credits for a full run; the first clear gives six times that and a Dark Orb.
+            Assert.Equal((144, 36), (result.GainedXp, result.GainedCredits));
+            Assert.Contains(result.GainedItems, x => x.Id == "DarkOrb");
+            Assert.Contains(notes, x => x.Contains("You are now level 2."));
+        }
+
+        [Fact]
+        public void DarkOrbEndsTheWaitWhileOneIsLeftAndTheAdEndsItToo()
+        {
+            NewGame();
+            TravelSteps.TravelTo("Sewers");
+            Assert.Equal("Use Dark Orb (3)", TravelSteps.Text(TravelSteps.OrbButton + "/Text"));
+            Run("click " + TravelSteps.OrbButton);
+            Assert.True(Active("Canvas/DungeonPanel"));
+            Assert.Equal(2, TravelSteps.Orbs());
+            Assert.Equal(2, TravelSteps.Saved().Inventory.Count(x => x.Id == "DarkOrb"));
+            Run("click Canvas/DungeonPanel/BottomPanel/SkipButton");
+            Assert.True(Active("Canvas/ResultPanel"));
+            Run("click Canvas/ResultPanel/BottomPanel/BackToTownButton");
+            TravelSteps.Notes();
+
+            Game.Player.Inventory.RemoveAll(x => x.Id == "DarkOrb");
+            TravelSteps.TravelTo("Sewers");
+            var finish = Game.Player.WaitInfo.RealFinish;
+            Run("click " + TravelSteps.OrbButton);
+            Run("frames 5");
+            Assert.True(Active("Canvas/WaitPanel"));
+            Assert.Equal(finish, Game.Player.WaitInfo.RealFinish);
+            Assert.Contains("[ads]", TravelSteps.Printed(() => Run("click Canvas/WaitPanel/SkipTravelButton")));
+            Assert.True(Active("Canvas/DungeonPanel"));
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System.Linq;
+using UnityEngine.Purchasing;
+using Xunit;
+
+namespace Melvania.Tests.Jobs
+{
+    public class StoreTests : Jobs11To20Test
+    {
+        [Fact]
+        public void StoreBuysThroughTheBillingStandInAndBackReturnsToTheMap()
+        {
+            NewGame();
+            Run("click Canvas/MapPanel/BuyDarkOrbsButton");
+            Assert.True(Active("Canvas/StorePanel"));
+            Assert.Equal("Dark Orbs: 3", Text("Canvas/StorePanel/TopPanel/DarkOrbCountText"));
+
+            Run("click Canvas/StorePanel/OfferPanel/BuyButton");
+            Assert.Equal("The purchase was not completed. No Dark Orbs were added.", Text("Canvas/NotificationPanel/Panel/Text"));
+            Assert.Equal(3, Game.Player.Inventory.Count(x => x.Id == "DarkOrb"));
+            Run(Ok);
+
+            Store.Paid = true;
+            Run("click Canvas/StorePanel/OfferPanel/BuyButton");
+            Assert.Equal(8, Game.Player.Inventory.Count(x => x.Id == "DarkOrb"));
+            Assert.Equal("Dark Orbs: 8", Text("Canvas/StorePanel/TopPanel/DarkOrbCountText"));
+
+            Run("click Canvas/StorePanel/BottomPanel/BackButton");
+            Assert.True(Active("Canvas/MapPanel"));
+            Assert.Equal("8 (+ADD)", Text("Canvas/MapPanel/BuyDarkOrbsButton/Text"));
+        }
+    }
+}
