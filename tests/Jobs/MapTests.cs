@@ -10,6 +10,7 @@ using Melvania.RpgSimGame.Game;
 using Melvania.RpgSimGame.Map;
 using UnityEngine;
 using Xunit;
+using static Melvania.Tests.Jobs.TravelSteps;
 
 namespace Melvania.Tests.Jobs
 {
@@ -63,9 +64,7 @@ namespace Melvania.Tests.Jobs
 
         public static RpgSimGame.Entity.Player Saved() => BaseMonoBehaviour.Get<SaveController>().Load();
 
-        public static int Orbs() => Game.Player.Inventory.Count(x => x.Id == "DarkOrb");
-
-        private static GameController Game => BaseMonoBehaviour.Get<GameController>();
+        public static int Orbs() => BaseMonoBehaviour.Get<GameController>().Player.Inventory.Count(x => x.Id == "DarkOrb");
     }
 
     public class MapTests : GameTest
@@ -80,32 +79,32 @@ namespace Melvania.Tests.Jobs
                 .First(x => x.LocId1 == a && x.LocId2 == b || x.LocId1 == b && x.LocId2 == a).LineObj.GetComponent<SpriteRenderer>().color;
             var target = GameConfig.MapTargetMarkerColor.Convert();
 
-            Run("tap " + TravelSteps.Node("Camford"));
-            Assert.Equal(Find(TravelSteps.Node("Camford")).transform.localPosition.x, marker.localPosition.x);
+            Run("tap " + Node("Camford"));
+            Assert.Equal(Find(Node("Camford")).transform.localPosition.x, marker.localPosition.x);
             Assert.True(Active("Canvas/MapPanel/TravelToTownButton"));
             Assert.False(Active("Canvas/MapPanel/TravelToDungeonButton"));
             Assert.Equal(target, line("Haven", "Camford"));
 
-            Run("tap " + TravelSteps.Node("Sewers"));
-            var sewers = Find(TravelSteps.Node("Sewers")).transform.localPosition;
+            Run("tap " + Node("Sewers"));
+            var sewers = Find(Node("Sewers")).transform.localPosition;
             Assert.Equal((sewers.x, sewers.y), (marker.localPosition.x, marker.localPosition.y));
             Assert.True(Active("Canvas/MapPanel/TravelToDungeonButton"));
             Assert.False(Active("Canvas/MapPanel/TravelToTownButton"));
             Assert.Equal(target, line("Haven", "RatSewers"));
             Assert.Equal(GameConfig.MapCurrentMarkerColor.Convert(), line("Haven", "Camford"));
 
-            Run("tap " + TravelSteps.Node("Grimwater"));
-            Run("tap " + TravelSteps.Node("Abandoned Mall"));
+            Run("tap " + Node("Grimwater"));
+            Run("tap " + Node("Abandoned Mall"));
             Assert.Equal((sewers.x, sewers.y), (marker.localPosition.x, marker.localPosition.y));
             Assert.True(Active("Canvas/MapPanel/TravelToDungeonButton"));
             Assert.Equal(target, line("Haven", "RatSewers"));
 
             foreach (var dungeon in map.CurrentMap.Dungeons)
             {
-                Assert.Equal(Game.Player.CompletedDungeons.Contains(dungeon.Id), Active(TravelSteps.Node(dungeon.Name) + "/Tick"));
+                Assert.Equal(Game.Player.CompletedDungeons.Contains(dungeon.Id), Active(Node(dungeon.Name) + "/Tick"));
             }
 
-            Assert.Equal("3 (+ADD)", TravelSteps.Text("Canvas/MapPanel/BuyDarkOrbsButton/Text"));
+            Assert.Equal("3 (+ADD)", Text("Canvas/MapPanel/BuyDarkOrbsButton/Text"));
             var camera = Camera.main.transform.position;
             Run("drag 100 50");
             Assert.True(Camera.main.transform.position.x < camera.x && Camera.main.transform.position.y < camera.y);
@@ -117,40 +116,42 @@ namespace Melvania.Tests.Jobs
         public void TravelIsRefusedByLevelAndByDungeonThenWaitsAndArrives()
         {
             NewGame();
-            Run("tap " + TravelSteps.Node("Camford"));
+            Run("tap " + Node("Camford"));
             Run("click Canvas/MapPanel/TravelToTownButton");
-            Assert.Contains("Reach level 4", TravelSteps.Text(TravelSteps.Note + "Text"));
-            Run("click " + TravelSteps.Note + "OkButton");
+            Assert.Contains("Reach level 4", Text(Note + "Text"));
+            Run("click " + Note + "OkButton");
             Game.Player.Hero.AdjustToLevel(4);
             Game.Player.CompletedDungeons.Remove("RatNest");
             Run("click Canvas/MapPanel/TravelToTownButton");
-            Assert.Contains("\"Rat Nest\"", TravelSteps.Text(TravelSteps.Note + "Text"));
-            Run("click " + TravelSteps.Note + "OkButton");
+            Assert.Contains("\"Rat Nest\"", Text(Note + "Text"));
+            Run("click " + Note + "OkButton");
             Assert.Equal(WaitType.None, Game.Player.WaitInfo.Type);
 
             Game.Player.CompletedDungeons.Add("RatNest");
-            var printed = TravelSteps.Printed(() => Run("click Canvas/MapPanel/TravelToTownButton"));
+            var printed = Printed(() => Run("click Canvas/MapPanel/TravelToTownButton"));
             Assert.Contains("[notification] at", printed);
             Assert.Contains("Travel Completed!", printed);
-            Assert.Equal("Travelling to Camford", TravelSteps.Text("Canvas/WaitPanel/TopPanel/DestinationText"));
-            Assert.Equal((WaitType.Town, "Camford"), (TravelSteps.Saved().WaitInfo.Type, TravelSteps.Saved().WaitInfo.DestinationId));
+            Assert.Equal("Travelling to Camford", Text("Canvas/WaitPanel/TopPanel/DestinationText"));
+            Assert.Equal((WaitType.Town, "Camford"), (Saved().WaitInfo.Type, Saved().WaitInfo.DestinationId));
 
-            Run("click " + TravelSteps.OrbButton);
+            Run("click " + OrbButton);
             Until("Canvas/TownPanel", 5);
-            Assert.Equal("Camford", TravelSteps.Text("Canvas/TownPanel/TopPanel/TownNameText"));
+            Assert.Equal("Camford", Text("Canvas/TownPanel/TopPanel/TownNameText"));
             Assert.Equal("Camford", Game.Player.CurrentTown);
             Assert.Contains("Camford", Game.Player.TraveledTowns);
-            Assert.Equal(("Camford", WaitType.None), (TravelSteps.Saved().CurrentTown, TravelSteps.Saved().WaitInfo.Type));
+            Assert.Equal(("Camford", WaitType.None), (Saved().CurrentTown, Saved().WaitInfo.Type));
         }
 
         [Fact]
         public void ScavengeReplaysTheRunThenBackAddsTheResultFirstClearSixfold()
         {
             NewGame();
-            TravelSteps.TravelTo("Sewers");
-            Assert.Equal("Scavenging Sewers", TravelSteps.Text("Canvas/WaitPanel/TopPanel/DestinationText"));
+            // A new game counts the starting town's dungeons as cleared; this run is made a first clear.
+            Game.Player.CompletedDungeons.Remove("RatSewers");
+            TravelTo("Sewers");
+            Assert.Equal("Scavenging Sewers", Text("Canvas/WaitPanel/TopPanel/DestinationText"));
             var result = Game.Player.WaitInfo.TravelResult;
-            Run("click " + TravelSteps.OrbButton);
+            Run("click " + OrbButton);
 
             var names = new HashSet<string>();
             var effects = false;
@@ -166,28 +167,28 @@ namespace Melvania.Tests.Jobs
 
             Assert.Superset(new HashSet<string> { "Ash", "Rat" }, names);
             Assert.True(effects);
-            var feed = TravelSteps.Text("Canvas/DungeonPanel/BottomPanel/CombatFeedMask/Text");
+            var feed = Text("Canvas/DungeonPanel/BottomPanel/CombatFeedMask/Text");
             Assert.Contains("Ash used", feed);
             Assert.Equal(result.GainedItems.Any(x => x.Id != "DarkOrb"), feed.Contains("Looted corpse of"));
 
             Assert.True(result.Done);
-            Assert.Equal("Scavenge Successful!", TravelSteps.Text("Canvas/ResultPanel/TopPanel/ResultHeadingText"));
-            Assert.Equal($"+{result.GainedXp} XP", TravelSteps.Text("Canvas/ResultPanel/MiddlePanel/GainedXpText"));
-            Assert.Equal($"+{result.GainedCredits} Credits", TravelSteps.Text("Canvas/ResultPanel/MiddlePanel/GainedCreditsText"));
+            Assert.Equal("Scavenge Successful!", Text("Canvas/ResultPanel/TopPanel/ResultHeadingText"));
+            Assert.Equal($"+{result.GainedXp} XP", Text("Canvas/ResultPanel/MiddlePanel/GainedXpText"));
+            Assert.Equal($"+{result.GainedCredits} Credits", Text("Canvas/ResultPanel/MiddlePanel/GainedCreditsText"));
             var loot = Host.ChildrenOf(Find("Canvas/ResultPanel/MiddlePanel/LootPanel/Viewport/Content"));
-            Assert.Equal(result.GainedItems.Select(x => x.Name), loot.Select(x => TravelSteps.Text(ConsolePlayer.PathOf(x) + "/Text")));
+            Assert.Equal(result.GainedItems.Select(x => x.Name), loot.Select(x => Text(ConsolePlayer.PathOf(x) + "/Text")));
 
             Run("click Canvas/ResultPanel/BottomPanel/BackToTownButton");
-            var notes = TravelSteps.Notes();
+            var notes = Notes();
             Assert.Contains(BaseMonoBehaviour.Get<DatabaseController>().CompanionDatabase.Companions.First(x => x.Id == "CMilo").JoinText, notes);
             Assert.Contains(Game.Player.Companions, x => x.Id == "CMilo");
             Assert.Equal(10 + result.GainedCredits, Game.Player.Credits);
             Assert.All(result.GainedItems, x => Assert.Contains(x, Game.Player.Inventory));
             Assert.Contains("RatSewers", Game.Player.DiscoveredDungeons);
             Assert.Contains("RatSewers", Game.Player.CompletedDungeons);
-            Assert.True(Active(TravelSteps.Node("Sewers") + "/Tick"));
+            Assert.True(Active(Node("Sewers") + "/Tick"));
             Assert.True(Active("Canvas/MapPanel"));
-            Assert.Equal((WaitType.None, Game.Player.Credits), (TravelSteps.Saved().WaitInfo.Type, TravelSteps.Saved().Credits));
+            Assert.Equal((WaitType.None, Game.Player.Credits), (Saved().WaitInfo.Type, Saved().Credits));
 
             // Sewers (level 1) gives 24 XP and 6 credits for a full run; the first clear gives six times that and a Dark Orb.
             Assert.Equal((144, 36), (result.GainedXp, result.GainedCredits));
@@ -199,25 +200,25 @@ namespace Melvania.Tests.Jobs
         public void DarkOrbEndsTheWaitWhileOneIsLeftAndTheAdEndsItToo()
         {
             NewGame();
-            TravelSteps.TravelTo("Sewers");
-            Assert.Equal("Use Dark Orb (3)", TravelSteps.Text(TravelSteps.OrbButton + "/Text"));
-            Run("click " + TravelSteps.OrbButton);
+            TravelTo("Sewers");
+            Assert.Equal("Use Dark Orb (3)", Text(OrbButton + "/Text"));
+            Run("click " + OrbButton);
             Assert.True(Active("Canvas/DungeonPanel"));
-            Assert.Equal(2, TravelSteps.Orbs());
-            Assert.Equal(2, TravelSteps.Saved().Inventory.Count(x => x.Id == "DarkOrb"));
+            Assert.Equal(2, Orbs());
+            Assert.Equal(2, Saved().Inventory.Count(x => x.Id == "DarkOrb"));
             Run("click Canvas/DungeonPanel/BottomPanel/SkipButton");
             Assert.True(Active("Canvas/ResultPanel"));
             Run("click Canvas/ResultPanel/BottomPanel/BackToTownButton");
-            TravelSteps.Notes();
+            Notes();
 
             Game.Player.Inventory.RemoveAll(x => x.Id == "DarkOrb");
-            TravelSteps.TravelTo("Sewers");
+            TravelTo("Sewers");
             var finish = Game.Player.WaitInfo.RealFinish;
-            Run("click " + TravelSteps.OrbButton);
+            Run("click " + OrbButton);
             Run("frames 5");
             Assert.True(Active("Canvas/WaitPanel"));
             Assert.Equal(finish, Game.Player.WaitInfo.RealFinish);
-            Assert.Contains("[ads]", TravelSteps.Printed(() => Run("click Canvas/WaitPanel/SkipTravelButton")));
+            Assert.Contains("[ads]", Printed(() => Run("click Canvas/WaitPanel/SkipTravelButton")));
             Assert.True(Active("Canvas/DungeonPanel"));
         }
     }

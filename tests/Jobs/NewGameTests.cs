@@ -1,16 +1,14 @@
 using System.Linq;
-using Melvania.Base.Structure;
 using Melvania.Player;
-using Melvania.RpgSimGame.Game;
 using UnityEngine;
 using Xunit;
+using static Melvania.Tests.Jobs.TravelSteps;
 
 namespace Melvania.Tests.Jobs
 {
     public class NewGameTests : GameTest
     {
         private const string Starter = "Canvas/StarterPanel/";
-        private const string Note = "Canvas/NotificationPanel/Panel/";
 
         [Fact]
         public void StartNeedsAClassAndANameThenShowsTheNotesAndTheMapAndSaves()
@@ -18,7 +16,7 @@ namespace Melvania.Tests.Jobs
             Until("Canvas/MenuPanel");
             Run("click Canvas/MenuPanel/BottomPanel/StartButton");
             var holders = Host.ChildrenOf(Find(Starter + "StartingClassScrollView/Viewport/StartingClassPanel"));
-            Assert.Equal(new[] { "Soldier", "Priest", "Doctor", "Student" }, holders.Select(x => TravelSteps.Text(ConsolePlayer.PathOf(x) + "/Name")));
+            Assert.Equal(new[] { "Soldier", "Priest", "Doctor", "Student" }, holders.Select(x => Text(ConsolePlayer.PathOf(x) + "/Name")));
 
             Run("type " + Starter + "HeroNameInputField Bea");
             Run("click " + Starter + "StartButton");
@@ -27,16 +25,16 @@ namespace Melvania.Tests.Jobs
             Run("click " + Starter + "StartButton");
             Assert.True(Active("Canvas/StarterPanel"));
             Assert.Null(Game.Player);
-            Assert.Null(BaseMonoBehaviour.Get<SaveController>().Load());
+            Assert.Null(Saved());
 
             Run("type " + Starter + "HeroNameInputField Bea");
             Run("click " + Starter + "StartButton");
             Assert.True(Active("Canvas/MapPanel"));
             Assert.Equal(("Doctor", "Bea", "Haven"), (Game.Player.Hero.EntityName, Game.Player.Hero.NickName, Game.Player.CurrentTown));
-            Assert.Equal("Bea", BaseMonoBehaviour.Get<SaveController>().Load().Hero.NickName);
+            Assert.Equal("Bea", Saved().Hero.NickName);
             foreach (var opening in new[] { "My journey has begun!", "half wracked hotel", "deserted places" })
             {
-                Assert.Contains(opening, TravelSteps.Text(Note + "Text"));
+                Assert.Contains(opening, Text(Note + "Text"));
                 Run("click " + Note + "OkButton");
             }
 

@@ -1,8 +1,8 @@
 using System.Linq;
 using Melvania.Player;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
+using static Melvania.Tests.Jobs.TravelSteps;
 
 namespace Melvania.Tests.Jobs
 {
@@ -14,7 +14,7 @@ namespace Melvania.Tests.Jobs
             Run("frames 15");
             Assert.True(Active("Canvas/IntroPanel/SplashScreen1"));
             Assert.False(Active("Canvas/IntroPanel/SplashScreen2"));
-            Assert.InRange(Find("Canvas/IntroPanel/SplashScreen1/Image").GetComponent<Image>().color.a, 0.2f, 0.8f);
+            Assert.InRange(Find("Canvas/IntroPanel/SplashScreen1/Image").GetComponent<UnityEngine.UI.Image>().color.a, 0.2f, 0.8f);
             Assert.False(Active("Canvas/MenuPanel"));
             Assert.Equal("Menu", Find("SoundController/MusicSource").GetComponent<AudioSource>().clip.name);
             Run("frames 90");
@@ -27,13 +27,13 @@ namespace Melvania.Tests.Jobs
             Host.LoadScene(SceneBuilder.Build);
             Until("Canvas/MapPanel");
             Assert.Equal("Ash", Game.Player.Hero.NickName);
-            Assert.Equal("You are in:\nHaven", TravelSteps.Text("Canvas/MapPanel/CurrentTownText"));
+            Assert.Equal("You are in:\nHaven", Text("Canvas/MapPanel/CurrentTownText"));
             Assert.Equal(6, Host.ChildrenOf(Find("TownController")).Count(x => x.name == "BuildingIcon(Clone)"));
 
-            TravelSteps.TravelTo("Sewers");
+            TravelTo("Sewers");
             Host.LoadScene(SceneBuilder.Build);
             Until("Canvas/WaitPanel");
-            Assert.Equal("Scavenging Sewers", TravelSteps.Text("Canvas/WaitPanel/TopPanel/DestinationText"));
+            Assert.Equal("Scavenging Sewers", Text("Canvas/WaitPanel/TopPanel/DestinationText"));
             Assert.Equal(6, Host.ChildrenOf(Find("TownController")).Count(x => x.name == "BuildingIcon(Clone)"));
         }
     }

@@ -7,6 +7,7 @@ using Melvania.RpgSimGame.Game;
 using Melvania.RpgSimGame.Map;
 using UnityEngine;
 using Xunit;
+using static Melvania.Tests.Jobs.TravelSteps;
 
 namespace Melvania.Tests.Jobs
 {
@@ -23,7 +24,7 @@ namespace Melvania.Tests.Jobs
         {
             NewGame();
             Run("click Canvas/MapPanel/GoToTownButton");
-            Assert.Equal("Haven", TravelSteps.Text("Canvas/TownPanel/TopPanel/TownNameText"));
+            Assert.Equal("Haven", Text("Canvas/TownPanel/TopPanel/TownNameText"));
             var placed = Placement();
             var slots = Host.ChildrenOf(Find("_Prefabs/TownTemplate1/objects")).Select(x => x.transform.localPosition + new Vector3(0.25f, 0.25f, 0)).ToList();
             var names = BaseMonoBehaviour.Get<MapController>().CurrentMap.Towns.First(x => x.Id == "Haven").Buildings.Select(x => x.Name);
@@ -33,19 +34,19 @@ namespace Melvania.Tests.Jobs
 
             Open("Old Gym");
             Assert.True(Active(Building + "TrainingPanel"));
-            Assert.Equal("Old Gym", TravelSteps.Text(Building + "TopPanel/HeadingText"));
-            Assert.Equal("Credits: 10", TravelSteps.Text(Building + "BottomPanel/CreditsText"));
-            Assert.Equal(new[] { GameConfig.BuildingTuts[BuildingType.Training] }, TravelSteps.Notes());
+            Assert.Equal("Old Gym", Text(Building + "TopPanel/HeadingText"));
+            Assert.Equal("Credits: 10", Text(Building + "BottomPanel/CreditsText"));
+            Assert.Equal(new[] { GameConfig.BuildingTuts[BuildingType.Training] }, Notes());
             Run("click " + Building + "BottomPanel/BackToTownButton");
             Open("Old Gym");
-            Assert.Empty(TravelSteps.Notes());
+            Assert.Empty(Notes());
 
             Host.LoadScene(SceneBuilder.Build);
             Until("Canvas/MapPanel");
             Open("Old Gym");
             Assert.Equal(placed, Placement());
             Assert.True(Active(Building + "TrainingPanel"));
-            Assert.Empty(TravelSteps.Notes());
+            Assert.Empty(Notes());
         }
 
         [Fact]
@@ -58,15 +59,15 @@ namespace Melvania.Tests.Jobs
             }
 
             Open("Half-Wrecked Hotel");
-            TravelSteps.Notes();
-            Assert.Equal("<b>Ash</b>", TravelSteps.Text(Building + "InnPanel/HeroPanel/HeroNameText"));
-            Assert.Equal("Level: 1\nXp: 0 / 110", TravelSteps.Text(Building + "InnPanel/HeroPanel/LevelText"));
-            Assert.StartsWith("Strength: 4\n", TravelSteps.Text(Building + "InnPanel/HeroPanel/StatsText"));
-            Assert.Contains("PhysicalMod: 24\n", TravelSteps.Text(Building + "InnPanel/HeroPanel/AttrsText"));
+            Notes();
+            Assert.Equal("<b>Ash</b>", Text(Building + "InnPanel/HeroPanel/HeroNameText"));
+            Assert.Equal("Level: 1\nXp: 0 / 110", Text(Building + "InnPanel/HeroPanel/LevelText"));
+            Assert.StartsWith("Strength: 4\n", Text(Building + "InnPanel/HeroPanel/StatsText"));
+            Assert.Contains("PhysicalMod: 24\n", Text(Building + "InnPanel/HeroPanel/AttrsText"));
 
             Run("click " + Building + "InnPanel/InvButton");
             Assert.Single(Rows(Inv), x => x == "Dark Orb");
-            Assert.Equal("3", TravelSteps.Text(Row(Inv, "Dark Orb") + "/Bg/CountText"));
+            Assert.Equal("3", Text(Row(Inv, "Dark Orb") + "/Bg/CountText"));
             Run("click " + Row(Inv, "Wooden Charm") + "/Button1");
             Assert.Equal("WoodenCharm", Game.Player.Hero.GetGear("Offhand").Id);
             Assert.DoesNotContain("Wooden Charm", Rows(Inv));
@@ -86,7 +87,7 @@ namespace Melvania.Tests.Jobs
             Run("click " + Row(Inv, "Scroll of Mend") + "/Button1");
             Assert.Contains("Mend", Game.Player.Hero.KnownSkills);
             Assert.DoesNotContain("Scroll of Mend", Rows(Inv));
-            Assert.Contains("Mend", TravelSteps.Saved().Hero.KnownSkills);
+            Assert.Contains("Mend", Saved().Hero.KnownSkills);
 
             Run("click " + Building + "InnPanel/EquButton");
             Assert.True(Active(Building + "InnPanel/EquPanel/OffhandGearPanel/GearImage"));
@@ -95,7 +96,7 @@ namespace Melvania.Tests.Jobs
             Run("click " + Building + "InnPanel/HeroPanel/SuicideButton");
             Until("Canvas/MenuPanel");
             Assert.Null(Game.Player);
-            Assert.Null(TravelSteps.Saved());
+            Assert.Null(Saved());
         }
 
         [Fact]
@@ -103,7 +104,7 @@ namespace Melvania.Tests.Jobs
         {
             NewGame();
             Open("Scrap Merchant");
-            TravelSteps.Notes();
+            Notes();
             var stock = Rows(Buy);
             Assert.Equal(8, stock.Count);
             Assert.Equal(new[] { "Scroll of Mend", "Scroll of Dark Ball", "Scroll of Uppercut", "Rusty Pipe", "Padded Jacket", "Wooden Charm" }, stock.Take(6));
@@ -111,13 +112,13 @@ namespace Melvania.Tests.Jobs
             Assert.Equal(10, Game.Player.Credits);
             Assert.Equal(3, Game.Player.Inventory.Count);
             Run("click " + Row(Buy, "Scroll of Mend") + "/Button1");
-            Assert.Equal("Credits: 2", TravelSteps.Text(Building + "BottomPanel/CreditsText"));
+            Assert.Equal("Credits: 2", Text(Building + "BottomPanel/CreditsText"));
             Assert.Contains(Game.Player.Inventory, x => x.Id == "ScrollMend");
 
             Run("click " + Building + "ShopPanel/SellButton");
-            Assert.Equal("Sell (50c)", TravelSteps.Text(Row(Sell, "Dark Orb") + "/Button1/Text"));
+            Assert.Equal("Sell (50c)", Text(Row(Sell, "Dark Orb") + "/Button1/Text"));
             Run("click " + Row(Sell, "Dark Orb") + "/Button1");
-            Assert.Equal((52, 2), (Game.Player.Credits, TravelSteps.Orbs()));
+            Assert.Equal((52, 2), (Game.Player.Credits, Orbs()));
             Run("click " + Building + "ShopPanel/BuyButton");
             Run("click " + Row(Buy, "Padded Jacket") + "/Button1");
             Assert.Equal(40, Game.Player.Credits);
@@ -128,7 +129,7 @@ namespace Melvania.Tests.Jobs
             Run("click " + Building + "ShopPanel/SellButton");
             Run("click " + Building + "ShopPanel/SellPanel/SellBatchPanel/SellBatchButton");
             Assert.Equal(new[] { "Dark Orb" }, Rows(Sell));
-            Assert.Equal((41, 41), (Game.Player.Credits, TravelSteps.Saved().Credits));
+            Assert.Equal((41, 41), (Game.Player.Credits, Saved().Credits));
             Assert.Equal(stock, Rows(Buy));
         }
 
@@ -138,18 +139,18 @@ namespace Melvania.Tests.Jobs
             NewGame();
             Game.Player.TrainPoints = 1;
             Open("Old Gym");
-            TravelSteps.Notes();
-            Assert.Equal("Training Points: 1", TravelSteps.Text(Building + "TrainingPanel/TrainPointsText"));
-            Assert.Equal(("Strength: 4", "Cost: 4"), (TravelSteps.Text(Train + "[0]/StatText"), TravelSteps.Text(Train + "[0]/CostText")));
-            Assert.Equal("Vitality: 4", TravelSteps.Text(Train + "[1]/StatText"));
+            Notes();
+            Assert.Equal("Training Points: 1", Text(Building + "TrainingPanel/TrainPointsText"));
+            Assert.Equal(("Strength: 4", "Cost: 4"), (Text(Train + "[0]/StatText"), Text(Train + "[0]/CostText")));
+            Assert.Equal("Vitality: 4", Text(Train + "[1]/StatText"));
             var physical = Game.Player.Hero.Attrs.First(x => x.Name == "PhysicalMod").Value;
 
             Run("click " + Train + "[0]/Button1");
             Assert.Equal((5, 0), (Game.Player.Hero.Stats["Strength"], Game.Player.TrainPoints));
             Assert.Equal(physical + 2, Game.Player.Hero.Attrs.First(x => x.Name == "PhysicalMod").Value);
-            Assert.Equal(("Strength: 5", "Cost: 5"), (TravelSteps.Text(Train + "[0]/StatText"), TravelSteps.Text(Train + "[0]/CostText")));
-            Assert.Equal("Training Points: 0", TravelSteps.Text(Building + "TrainingPanel/TrainPointsText"));
-            Assert.Equal(5, TravelSteps.Saved().Hero.Stats["Strength"]);
+            Assert.Equal(("Strength: 5", "Cost: 5"), (Text(Train + "[0]/StatText"), Text(Train + "[0]/CostText")));
+            Assert.Equal("Training Points: 0", Text(Building + "TrainingPanel/TrainPointsText"));
+            Assert.Equal(5, Saved().Hero.Stats["Strength"]);
 
             Run("click " + Train + "[0]/Button1");
             Assert.Equal((5, 0), (Game.Player.Hero.Stats["Strength"], Game.Player.TrainPoints));
@@ -168,8 +169,8 @@ namespace Melvania.Tests.Jobs
 
         private static Dictionary<string, Vector3> Placement() => Icons().ToDictionary(Label, x => x.transform.localPosition);
 
-        private static List<string> Rows(string content) => Host.ChildrenOf(Find(content)).Select(x => TravelSteps.Text(ConsolePlayer.PathOf(x) + "/Text")).ToList();
+        private static List<string> Rows(string content) => Host.ChildrenOf(Find(content)).Select(x => Text(ConsolePlayer.PathOf(x) + "/Text")).ToList();
 
-        private static string Row(string content, string name) => ConsolePlayer.PathOf(Host.ChildrenOf(Find(content)).First(x => TravelSteps.Text(ConsolePlayer.PathOf(x) + "/Text") == name));
+        private static string Row(string content, string name) => ConsolePlayer.PathOf(Host.ChildrenOf(Find(content)).First(x => Text(ConsolePlayer.PathOf(x) + "/Text") == name));
     }
 }
