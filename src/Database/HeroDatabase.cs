@@ -159,7 +159,7 @@ namespace Melvania.RpgSimGame.Database
                                 {
                                     new AttrMod() { TargetAttr = "Power", Id = "PriestsVest", Value = 10},
                                     new AttrMod() { TargetAttr = "DarkDef", Id = "PriestsVest", Value = 10},
-                                    new AttrMod() { TargetAttr = "PhysicalMod", Id = "PriestsCross", Value = 5},
+                                    new AttrMod() { TargetAttr = "PhysicalMod", Id = "PriestsVest", Value = 5},
                                     new AttrMod() { TargetAttr = "DarkMod", Id = "PriestsVest", Value = 4}
                                 },
                                 FlavorText = "Standard uniform of a priest."
@@ -179,7 +179,7 @@ namespace Melvania.RpgSimGame.Database
                                 AttrMods = new List<AttrMod>()
                                 {
                                     new AttrMod() { TargetAttr = "DarkDef", Id = "PriestsLeggings", Value = 2},
-                                    new AttrMod() { TargetAttr = "PhysicalMod", Id = "PriestsCross", Value = 5},
+                                    new AttrMod() { TargetAttr = "PhysicalMod", Id = "PriestsLeggings", Value = 5},
                                     new AttrMod() { TargetAttr = "DarkMod", Id = "PriestsLeggings", Value = 3},
                                 },
                                 FlavorText = "Not very comfortable, but has religious energy."

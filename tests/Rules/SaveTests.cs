@@ -42,6 +42,7 @@ namespace Melvania.Tests.Rules
             Assert.Equal(player.AdWatchTimes, loaded.AdWatchTimes);
             Assert.Equal(WaitType.Dungeon, loaded.WaitInfo.Type);
             Assert.Equal(player.WaitInfo.Finish, loaded.WaitInfo.Finish);
+            Assert.Equal(DateTimeKind.Local, loaded.WaitInfo.Finish.Kind);
             Assert.Equal(player.WaitInfo.RealFinish, loaded.WaitInfo.RealFinish);
             Assert.Equal(2, Assert.IsType<Companion>(loaded.WaitInfo.TravelResult.GainedCompanions.Single()).Level);
         }

@@ -45,13 +45,19 @@ namespace Melvania.Tests.Rules
             };
             var casts = 0;
             var hero = Game.Player.Hero;
+            var before = 0;
 
             foreach (var _ in Simulate("RatSewers"))
             {
-                if (powerAtCast == null) continue;
-                Assert.Equal(powerAtCast - 5, hero.CurrentPower);
-                powerAtCast = null;
-                casts++;
+                if (powerAtCast != null)
+                {
+                    Assert.Equal(before, powerAtCast);
+                    Assert.Equal(before - 5, hero.CurrentPower);
+                    powerAtCast = null;
+                    casts++;
+                }
+
+                before = hero.CurrentPower;
             }
 
             Assert.NotEqual(0, casts);
@@ -106,9 +112,14 @@ namespace Melvania.Tests.Rules
             var milo = Make.Companion("CMilo", 1);
             player.Companions.Add(milo);
             player.DungeonCompanions.Add(milo.Id);
-            player.Hero.Attrs.Get("Health").BaseValue = 100000; // lives to meet the dog's scream
-            player.Hero.Attrs.Get("Speed").Mod(new AttrMod { Id = "Left", Value = 1, DungeonMod = true });
             var party = new EntityBase[] { player.Hero, milo };
+            foreach (var member in party)
+            {
+                // Lasting and slow, so the dog in the last room gets its scream in.
+                member.Attrs.Get("Health").BaseValue = 100000;
+                member.Attrs.Get("Speed").Mod(new AttrMod { Id = "Slowed", Type = AttrModType.Percent, Value = -0.8f, DungeonMod = true });
+            }
+
             var terrified = false;
 
             foreach (var _ in Simulate("CityHospital"))
