@@ -835,7 +835,7 @@ namespace Melvania.RpgSimGame.Database
         }
 
         /// <summary>
-        /// Heading, the skill's own line, then its power cost, cooldown and whether it can crit.
+        /// The skill's own line, then its power cost, cooldown and whether it can crit.
         /// </summary>
         private static string Describe(Skill skill, string text)
         {

@@ -27,7 +27,7 @@ namespace Melvania.Player
                 {
                     Console.WriteLine(Run(line));
                 }
-                catch (ArgumentException e)
+                catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
                 {
                     Console.WriteLine("[player] error: " + e.Message);
                 }
