@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Melvania.Base.Structure;
 using Melvania.Player;
 using Melvania.RpgSimGame.Game;
@@ -30,6 +31,12 @@ namespace Melvania.Tests
         protected static string Run(string command) => ConsolePlayer.Run(command);
 
         protected static GameObject Find(string path) => ConsolePlayer.Find(path);
+
+        internal static string Text(string path) => Find(path).GetComponent<UnityEngine.UI.Text>().text;
+
+        /// <summary>The path of the object under the root whose NameText reads that name (a map node or a building).</summary>
+        internal static string Named(string root, string name) => ConsolePlayer.PathOf(Host.ChildrenOf(Find(root))
+            .First(x => Host.ChildrenOf(x).Any(c => c.name == "NameText" && c.GetComponent<TextMesh>().text == name)));
 
         protected static bool Active(string path) => ConsolePlayer.TryFind(path)?.activeInHierarchy == true;
 

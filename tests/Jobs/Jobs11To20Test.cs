@@ -1,7 +1,3 @@
-using System.Linq;
-using Melvania.Player;
-using UnityEngine;
-using UnityEngine.UI;
 
 namespace Melvania.Tests.Jobs
 {
@@ -9,12 +5,6 @@ namespace Melvania.Tests.Jobs
     public abstract class Jobs11To20Test : GameTest
     {
         protected const string Ok = "click Canvas/NotificationPanel/Panel/OkButton";
-
-        protected static string Text(string path) => Find(path).GetComponent<Text>().text;
-
-        /// <summary>The path of the object under the root whose NameText reads that name (a map node or a building).</summary>
-        protected static string Named(string root, string name) => ConsolePlayer.PathOf(Host.ChildrenOf(Find(root))
-            .First(x => Host.ChildrenOf(x).Any(c => c.name == "NameText" && c.GetComponent<TextMesh>().text == name)));
 
         /// <summary>From the map or the town: the town, a tap on the building, and OK on its first-visit note.</summary>
         protected static void OpenBuilding(string name)

@@ -20,11 +20,8 @@ namespace Melvania.Tests.Jobs
         public const string Note = "Canvas/NotificationPanel/Panel/";
         public const string OrbButton = "Canvas/WaitPanel/BottomPanel/DarkOrbButton";
 
-        public static string Text(string path) => ConsolePlayer.Find(path).GetComponent<UnityEngine.UI.Text>().text;
-
         /// <summary>The path of the map node (town or dungeon) showing that name.</summary>
-        public static string Node(string name) => ConsolePlayer.PathOf(Host.ChildrenOf(ConsolePlayer.Find("_Map"))
-            .First(x => Host.ChildrenOf(x).Any(c => c.name == "NameText" && c.GetComponent<TextMesh>().text == name)));
+        public static string Node(string name) => GameTest.Named("_Map", name);
 
         public static void TravelTo(string dungeon)
         {
@@ -38,7 +35,7 @@ namespace Melvania.Tests.Jobs
             var notes = new List<string>();
             while (ConsolePlayer.Find("Canvas/NotificationPanel").activeInHierarchy && notes.Count < 10)
             {
-                notes.Add(Text(Note + "Text"));
+                notes.Add(GameTest.Text(Note + "Text"));
                 ConsolePlayer.Run("click " + Note + "OkButton");
             }
 
