@@ -1,4 +1,3 @@
-
 namespace Melvania.Tests.Jobs
 {
     /// <summary>Steps shared by the tests of jobs 11 to 20: buildings and map nodes by their shown name, a scavenge.</summary>
