@@ -80,6 +80,7 @@ namespace Melvania.Player
         public static string Click(GameObject go)
         {
             if (!go.activeInHierarchy) return "not active: " + PathOf(go);
+            var path = PathOf(go);
             Host.Pointer(Input.mousePosition, true, true, true);
             Host.Frame();
             Host.Pointer(Input.mousePosition, false, false);
@@ -90,7 +91,7 @@ namespace Melvania.Player
                 foreach (var handler in handlers.OfType<IPointerClickHandler>()) handler.OnPointerClick(new PointerEventData(EventSystem.current));
             });
             Host.Frame();
-            return "clicked " + PathOf(go);
+            return "clicked " + path;
         }
 
         /// <summary>A tap in the world: mouse button 0 down for one frame at the object's screen position.</summary>

@@ -59,7 +59,10 @@ namespace Melvania.Player
             Child(building, "TrainingPanel").AddComponent<TrainingPanelUi>();
             Child(building, "InnPanel").AddComponent<InnPanelUi>();
             Child(building, "CollegePanel").AddComponent<CollegePanelUi>();
-            Child(building, "LibraryPanel").AddComponent<LibraryPanelUi>();
+            var library = Child(building, "LibraryPanel");
+            Child(library, "LocationInfoPanel").SetActive(false);
+            Child(library, "MobInfoPanel").SetActive(false);
+            library.AddComponent<LibraryPanelUi>();
             Child(building, "CommunityHallPanel").AddComponent<CommunityHallPanelUi>();
             var wait = Panel<WaitPanelUi>(canvas, "WaitPanel", MapCameraPos);
             Child(wait, "SkipTravelButton").AddComponent<SkipTravelButton>();

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Melvania.Tests.Jobs
 {
-    public class CollegeTests : Jobs11To20Test
+    public class CollegeTests : GameTest
     {
         private const string Known = "Canvas/BuildingPanel/CollegePanel/KnownSkillsPanel/Viewport/Content/SkillPanel(Clone)";
         private const string Equipped = "Canvas/BuildingPanel/CollegePanel/EquippedSkillsPanel/Viewport/Content/SkillPanel(Clone)";

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Melvania.Tests.Jobs
 {
-    public class CommunityHallTests : Jobs11To20Test
+    public class CommunityHallTests : GameTest
     {
         private const string Hall = "Canvas/BuildingPanel/CommunityHallPanel/";
         private const string Milo = Hall + "CompPanel/Viewport/Content/CompanionPanel(Clone)[0]/";

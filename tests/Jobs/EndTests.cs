@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Melvania.Tests.Jobs
 {
-    public class EndTests : Jobs11To20Test
+    public class EndTests : GameTest
     {
         [Fact]
         public void SuccessfulEndDungeonLeadsFromTheResultToTheEndPanelAndBackToTheMap()

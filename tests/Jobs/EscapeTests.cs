@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Melvania.Tests.Jobs
 {
-    public class EscapeTests : Jobs11To20Test
+    public class EscapeTests : GameTest
     {
         [Fact]
         public void EscapeQuitsOnMenuMapAndResultGoesBackFromBuildingAndStoreAndSkipsTheDungeon()

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Melvania.Tests.Jobs
 {
-    public class LibraryTests : Jobs11To20Test
+    public class LibraryTests : GameTest
     {
         private const string Library = "Canvas/BuildingPanel/LibraryPanel/";
 
@@ -13,6 +13,7 @@ namespace Melvania.Tests.Jobs
             NewGame();
             Scavenge("Sewers");
             OpenBuilding("Dusty Library");
+            Assert.False(Active(Library + "LocationInfoPanel") || Active(Library + "MobInfoPanel"));
             var tips = Text(Library + "TipsPanel/Viewport/Text");
             var lines = tips.TrimEnd('\n').Split('\n');
             Assert.Equal(5, lines.Distinct().Count(x => x.StartsWith("- ")));

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Melvania.Base.Helper;
 using Melvania.Base.Structure;
@@ -10,60 +9,9 @@ using Melvania.RpgSimGame.Game;
 using Melvania.RpgSimGame.Map;
 using UnityEngine;
 using Xunit;
-using static Melvania.Tests.Jobs.TravelSteps;
 
 namespace Melvania.Tests.Jobs
 {
-    /// <summary>Steps on the map and the wait, shared by the map, travel and start tests.</summary>
-    internal static class TravelSteps
-    {
-        public const string Note = "Canvas/NotificationPanel/Panel/";
-        public const string OrbButton = "Canvas/WaitPanel/BottomPanel/DarkOrbButton";
-
-        /// <summary>The path of the map node (town or dungeon) showing that name.</summary>
-        public static string Node(string name) => GameTest.Named("_Map", name);
-
-        public static void TravelTo(string dungeon)
-        {
-            ConsolePlayer.Run("tap " + Node(dungeon));
-            ConsolePlayer.Run("click Canvas/MapPanel/TravelToDungeonButton");
-        }
-
-        /// <summary>The texts of the notes shown one after another, each closed by OK.</summary>
-        public static List<string> Notes()
-        {
-            var notes = new List<string>();
-            while (ConsolePlayer.Find("Canvas/NotificationPanel").activeInHierarchy && notes.Count < 10)
-            {
-                notes.Add(GameTest.Text(Note + "Text"));
-                ConsolePlayer.Run("click " + Note + "OkButton");
-            }
-
-            return notes;
-        }
-
-        public static string Printed(Action action)
-        {
-            var console = Console.Out;
-            var printed = new StringWriter();
-            Console.SetOut(printed);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-
-            return printed.ToString();
-        }
-
-        public static RpgSimGame.Entity.Player Saved() => BaseMonoBehaviour.Get<SaveController>().Load();
-
-        public static int Orbs() => BaseMonoBehaviour.Get<GameController>().Player.Inventory.Count(x => x.Id == "DarkOrb");
-    }
-
     public class MapTests : GameTest
     {
         [Fact]
@@ -116,12 +64,12 @@ namespace Melvania.Tests.Jobs
             Run("tap " + Node("Camford"));
             Run("click Canvas/MapPanel/TravelToTownButton");
             Assert.Contains("Reach level 4", Text(Note + "Text"));
-            Run("click " + Note + "OkButton");
+            Run(Ok);
             Game.Player.Hero.AdjustToLevel(4);
             Game.Player.CompletedDungeons.Remove("RatNest");
             Run("click Canvas/MapPanel/TravelToTownButton");
             Assert.Contains("\"Rat Nest\"", Text(Note + "Text"));
-            Run("click " + Note + "OkButton");
+            Run(Ok);
             Assert.Equal(WaitType.None, Game.Player.WaitInfo.Type);
 
             Game.Player.CompletedDungeons.Add("RatNest");

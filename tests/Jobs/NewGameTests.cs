@@ -2,7 +2,6 @@ using System.Linq;
 using Melvania.Player;
 using UnityEngine;
 using Xunit;
-using static Melvania.Tests.Jobs.TravelSteps;
 
 namespace Melvania.Tests.Jobs
 {
@@ -35,7 +34,7 @@ namespace Melvania.Tests.Jobs
             foreach (var opening in new[] { "My journey has begun!", "half wracked hotel", "deserted places" })
             {
                 Assert.Contains(opening, Text(Note + "Text"));
-                Run("click " + Note + "OkButton");
+                Run(Ok);
             }
 
             Assert.False(Active("Canvas/NotificationPanel"));

@@ -5,10 +5,8 @@ using Xunit;
 
 namespace Melvania.Tests.Jobs
 {
-    public class NotificationTests : Jobs11To20Test
+    public class NotificationTests : GameTest
     {
-        private const string Panel = "Canvas/NotificationPanel/Panel/";
-
         [Fact]
         public void NotesQueueShowOneAtATimeAndOkOrCancelRunTheirAction()
         {
@@ -17,14 +15,14 @@ namespace Melvania.Tests.Jobs
             Run("click Canvas/StarterPanel/StartingClassScrollView/Viewport/StartingClassPanel/StartingClassHolder(Clone)[0]");
             Run("type Canvas/StarterPanel/HeroNameInputField Ash");
             Run("click Canvas/StarterPanel/StartButton");
-            Assert.StartsWith("<size=50>My journey has begun!", Text(Panel + "Text"));
-            Assert.False(Active(Panel + "Image"));
+            Assert.StartsWith("<size=50>My journey has begun!", Text(Note + "Text"));
+            Assert.False(Active(Note + "Image"));
             Run(Ok);
-            Assert.StartsWith("The town has some places", Text(Panel + "Text"));
-            Assert.True(Active(Panel + "Image"));
+            Assert.StartsWith("The town has some places", Text(Note + "Text"));
+            Assert.True(Active(Note + "Image"));
             Run(Ok);
-            Assert.StartsWith("I saw some deserted places", Text(Panel + "Text"));
-            Assert.False(Active(Panel + "CancelButton"));
+            Assert.StartsWith("I saw some deserted places", Text(Note + "Text"));
+            Assert.False(Active(Note + "CancelButton"));
             Run(Ok);
             Assert.False(Active("Canvas/NotificationPanel"));
 
@@ -33,11 +31,11 @@ namespace Melvania.Tests.Jobs
             var notes = BaseMonoBehaviour.Get<NotificationController>();
             notes.Show("First?", showCancel: true, okButtonText: "Yes", cancelButtonText: "No", onOk: () => ran.Add("ok 1"), onCancel: () => ran.Add("cancel 1"));
             notes.Show("Second", onOk: () => ran.Add("ok 2"), onCancel: () => ran.Add("cancel 2"));
-            Assert.Equal("First?", Text(Panel + "Text"));
-            Assert.Equal("No", Text(Panel + "CancelButton/Text"));
-            Run("click " + Panel + "CancelButton");
-            Assert.Equal("Second", Text(Panel + "Text"));
-            Assert.False(Active(Panel + "CancelButton"));
+            Assert.Equal("First?", Text(Note + "Text"));
+            Assert.Equal("No", Text(Note + "CancelButton/Text"));
+            Run("click " + Note + "CancelButton");
+            Assert.Equal("Second", Text(Note + "Text"));
+            Assert.False(Active(Note + "CancelButton"));
             Run(Ok);
             Assert.Equal(new[] { "cancel 1", "ok 2" }, ran);
             Assert.False(Active("Canvas/NotificationPanel"));

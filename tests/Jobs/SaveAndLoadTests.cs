@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Melvania.Tests.Jobs
 {
-    public class SaveAndLoadTests : Jobs11To20Test
+    public class SaveAndLoadTests : GameTest
     {
         [Fact]
         public void ARestartBringsBackEveryChange()

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Melvania.Base.Structure;
@@ -9,7 +7,7 @@ using Xunit;
 
 namespace Melvania.Tests.Jobs
 {
-    public class SoundTests : Jobs11To20Test
+    public class SoundTests : GameTest
     {
         private static string Music => Find("SoundController/MusicSource").GetComponent<AudioSource>().clip.name;
 
@@ -19,31 +17,24 @@ namespace Melvania.Tests.Jobs
             NewGame();
             Assert.Equal("Menu", Music);
 
-            var output = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(output);
-            try
+            var output = Printed(() =>
             {
                 StartScavenge("Sewers");
                 Assert.Equal("DungeonNormal", Music);
                 Until("Canvas/ResultPanel", 60);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
+            });
 
             Assert.Equal("Menu", Music);
             var skills = BaseMonoBehaviour.Get<DatabaseController>().SkillDatabase.Skills;
-            var feed = Find("Canvas/DungeonPanel/BottomPanel/CombatFeedMask/Text").GetComponent<UnityEngine.UI.Text>().text;
+            var feed = Text("Canvas/DungeonPanel/BottomPanel/CombatFeedMask/Text");
             var used = Regex.Matches(feed, @" used <color=[^>]*>(.*?)</color>\.").Cast<Match>()
                 .Select(m => skills.First(x => x.Name == m.Groups[1].Value).SoundFxCast).ToList();
-            var played = Regex.Matches(output.ToString(), @"\[sound\] SoundFxSource plays (\S+)").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+            var played = Regex.Matches(output, @"\[sound\] SoundFxSource plays (\S+)").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
             Assert.NotEmpty(played);
             Assert.Equal(used, played);
 
             Run("click Canvas/ResultPanel/BottomPanel/BackToTownButton");
-            while (Active("Canvas/NotificationPanel")) Run(Ok);
+            Notes();
             StartScavenge("Rat Nest");
             Assert.Equal("DungeonBoss", Music);
         }

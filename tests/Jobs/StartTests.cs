@@ -2,7 +2,6 @@ using System.Linq;
 using Melvania.Player;
 using UnityEngine;
 using Xunit;
-using static Melvania.Tests.Jobs.TravelSteps;
 
 namespace Melvania.Tests.Jobs
 {

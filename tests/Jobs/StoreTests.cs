@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Melvania.Tests.Jobs
 {
-    public class StoreTests : Jobs11To20Test
+    public class StoreTests : GameTest
     {
         [Fact]
         public void StoreBuysThroughTheBillingStandInAndBackReturnsToTheMap()
@@ -15,7 +15,7 @@ namespace Melvania.Tests.Jobs
             Assert.Equal("Dark Orbs: 3", Text("Canvas/StorePanel/TopPanel/DarkOrbCountText"));
 
             Run("click Canvas/StorePanel/OfferPanel/BuyButton");
-            Assert.Equal("The purchase was not completed. No Dark Orbs were added.", Text("Canvas/NotificationPanel/Panel/Text"));
+            Assert.Equal("The purchase was not completed. No Dark Orbs were added.", Text(Note + "Text"));
             Assert.Equal(3, Game.Player.Inventory.Count(x => x.Id == "DarkOrb"));
             Run(Ok);
 

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Melvania.Tests.Jobs
 {
-    public class TooltipTests : Jobs11To20Test
+    public class TooltipTests : GameTest
     {
         private const string Tooltip = "Canvas/TooltipPanel";
 

@@ -7,7 +7,6 @@ using Melvania.RpgSimGame.Game;
 using Melvania.RpgSimGame.Map;
 using UnityEngine;
 using Xunit;
-using static Melvania.Tests.Jobs.TravelSteps;
 
 namespace Melvania.Tests.Jobs
 {
