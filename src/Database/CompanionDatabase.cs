@@ -21,6 +21,7 @@ namespace Melvania.RpgSimGame.Database
                 {
                     Id = "CMilo",
                     EntityName = "Milo",
+                    NickName = "Milo",
                     JoinText = "A scrawny scavenger crawled out of the sewers after me. \"You clear rats like a pro. I am Milo, mind if I tag along?\"",
                     Attrs = new List<Attr>()
                     {
@@ -66,6 +67,7 @@ namespace Melvania.RpgSimGame.Database
                 {
                     Id = "CVera",
                     EntityName = "Vera",
+                    NickName = "Vera",
                     JoinText = "A woman in a torn medic coat was hiding from the cam heads. \"I am Vera. Someone has to patch you up out there.\"",
                     Attrs = new List<Attr>()
                     {
@@ -111,6 +113,7 @@ namespace Melvania.RpgSimGame.Database
                 {
                     Id = "CBenedek",
                     EntityName = "Benedek",
+                    NickName = "Benedek",
                     JoinText = "An old hermit watched me fight the dead. \"I am Benedek. The darkness you seek has called me too; let us walk together.\"",
                     Attrs = new List<Attr>()
                     {

@@ -469,9 +469,8 @@ namespace Melvania.RpgSimGame.Ui
 		}
 
 		/// <summary>
-		/// Moves at a fixed speed per second until within 0.05 of pos. A speed so high that one
-		/// frame's step overshoots by more than 0.05 makes the loop jump back and forth around the
-		/// target. Stops early if the mover is destroyed mid-move.
+		/// Moves at a fixed speed per second until within 0.05 of pos; a step never passes pos.
+		/// Stops early if the mover is destroyed mid-move.
 		/// </summary>
 		public System.Collections.IEnumerator MoveTo(Transform mover, Vector3 pos, bool cameraFollows, float speed, bool flipForDir = false)
 		{
@@ -488,7 +487,7 @@ namespace Melvania.RpgSimGame.Ui
 			while (dist.magnitude > 0.05f)
 			{
 				if (mover == null) break;
-				if (mover != null) mover.localPosition += dist.normalized * speed * Time.deltaTime;
+				if (mover != null) mover.localPosition += dist.normalized * Mathf.Min(speed * Time.deltaTime, dist.magnitude);
 
 			  dist = mover != null ? pos - mover.localPosition : Vector3.zero;
 

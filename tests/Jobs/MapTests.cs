@@ -142,6 +142,20 @@ namespace Melvania.Tests.Jobs
         }
 
         [Fact]
+        public void AReplayWithARecruitedCompanionEndsWithoutSkipAndNamesHimInTheFeed()
+        {
+            NewGame();
+            Scavenge("Sewers");
+            OpenBuilding("Community Hall");
+            Run("click Canvas/BuildingPanel/CommunityHallPanel/CompPanel/Viewport/Content/CompanionPanel(Clone)[0]/Button1");
+            Run("click Canvas/BuildingPanel/BottomPanel/BackToTownButton");
+            Run("click Canvas/TownPanel/BottomPanel/BackToMapButton");
+            StartScavenge("Sewers");
+            Until("Canvas/ResultPanel");
+            Assert.Contains("Milo used", Text("Canvas/DungeonPanel/BottomPanel/CombatFeedMask/Text"));
+        }
+
+        [Fact]
         public void DarkOrbEndsTheWaitWhileOneIsLeftAndTheAdEndsItToo()
         {
             NewGame();
