@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine.Purchasing;
 using Xunit;
 
@@ -16,12 +15,12 @@ namespace Melvania.Tests.Jobs
 
             Run("click Canvas/StorePanel/OfferPanel/BuyButton");
             Assert.Equal("The purchase was not completed. No Dark Orbs were added.", Text(Note + "Text"));
-            Assert.Equal(3, Game.Player.Inventory.Count(x => x.Id == "DarkOrb"));
+            Assert.Equal(3, Orbs());
             Run(Ok);
 
             Store.Paid = true;
             Run("click Canvas/StorePanel/OfferPanel/BuyButton");
-            Assert.Equal(8, Game.Player.Inventory.Count(x => x.Id == "DarkOrb"));
+            Assert.Equal(8, Orbs());
             Assert.Equal("Dark Orbs: 8", Text("Canvas/StorePanel/TopPanel/DarkOrbCountText"));
 
             Run("click Canvas/StorePanel/BottomPanel/BackButton");
