@@ -157,13 +157,13 @@ namespace Melvania.RpgSimGame.Entity
         }
 
         /// <summary>
-        /// Only strips the mods and adds the item to the inventory. The Gear entry is left in
-        /// place.
+        /// Strips the mods, adds the item to the inventory and empties its slot.
         /// </summary>
         public void UnequipGear(Item item, List<Item> inventory)
         {
             item.Unaffect(Attrs);
             inventory.Add(item);
+            Gear.Remove(item.Type);
         }
     }
 }

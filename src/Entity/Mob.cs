@@ -21,9 +21,9 @@ namespace Melvania.RpgSimGame.Entity
             SetBase(to);
 
             to.DropRarity = DropRarity;
-            // SpecialDrops is shared with the source, not copied. RandDropTypes is not copied, so
-            // the clone gets null.
+            // SpecialDrops and RandDropTypes are shared with the source, not copied.
             to.SpecialDrops = SpecialDrops;
+            to.RandDropTypes = RandDropTypes;
 
             return to;
         }

@@ -52,6 +52,7 @@ namespace Melvania.RpgSimGame.Game
         public void StopSimulate()
         {
             StopCoroutine(_simulation);
+            CleanTimeline();
             SetTravelResult(RoomInfo.Index / (float) CurrentDungeon.DungeonRooms.Count);
         }
 

@@ -248,8 +248,9 @@ namespace Melvania.RpgSimGame.Game
             bool isNameDone;
             System.Random rarityRandom;
             // The name is rolled again until the rarity matches. Rarity is seeded only by the name
-            // and masterSeed, so a given name always has the same rarity. If no name in this
-            // stream reaches the asked rarity, the loop never ends.
+            // and masterSeed, so a given name always has the same rarity. A small set of names
+            // may hold none of the asked rarity, so after 1000 names it is set outright.
+            var tries = 0;
             do
             {
                 baseName = string.Empty;
@@ -314,6 +315,7 @@ namespace Melvania.RpgSimGame.Game
                         newItem.Rarity = "Legendary";
                     }
                 }
+                if (rarity != null && ++tries == 1000) newItem.Rarity = rarity.ToString();
             } while (rarity != null && newItem.RarityVal != rarity);
 
             newItem.AttrMods = new List<AttrMod>();

@@ -28,9 +28,8 @@ namespace Melvania.RpgSimGame.Ui
 
         private void Update()
         {
-            // The button shows only while a rewarded ad is ready. Once it is hidden, Update no
-            // longer runs on this object, so nothing here turns it back on.
-            gameObject.SetActive(Advertisement.IsReady(PlacementId));
+            // The button can be clicked only while a rewarded ad is ready.
+            _mButton.interactable = Advertisement.IsReady(PlacementId);
         }
 
         private void ShowAd()

@@ -38,6 +38,7 @@ namespace Melvania.RpgSimGame.Ui
 
             // The class list is built again on every Show and the selection is reset, so the
             // player always has to pick a class again.
+            foreach (Transform child in _startingClassPanel.transform) Destroy(child.gameObject);
             _startingClassHolders = new Dictionary<string, GameObject>();
             _selectedStartingClass = null;
             var starterClasses = _databaseController.HeroDatabase.StarterClasses;

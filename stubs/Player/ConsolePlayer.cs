@@ -87,7 +87,7 @@ namespace Melvania.Player
             var handlers = Host.ComponentsOf(go).ToList();
             Guard(() =>
             {
-                foreach (var button in handlers.OfType<Button>()) button.onClick.Invoke();
+                foreach (var button in handlers.OfType<Button>().Where(x => x.interactable)) button.onClick.Invoke();
                 foreach (var handler in handlers.OfType<IPointerClickHandler>()) handler.OnPointerClick(new PointerEventData(EventSystem.current));
             });
             Host.Frame();

@@ -46,6 +46,21 @@ namespace Melvania.Tests.Rules
         }
 
         [Fact]
+        public void AnUnequippedItemLeavesItsSlotSoTheNextEquipDoesNotAddItAgain()
+        {
+            var player = Make.PlayerWith(0);
+            var baretta = player.Hero.Gear["Weapon"];
+            player.UnequipGear(baretta);
+            var gun = Make.Item(ItemType.Weapon, "Gun", 8, "Firearm");
+            player.Inventory.Add(gun);
+
+            player.EquipGear(gun);
+
+            Assert.Same(gun, player.Hero.Gear["Weapon"]);
+            Assert.Equal(new[] { "BarettaM9" }, player.Inventory.Select(x => x.Id));
+        }
+
+        [Fact]
         public void AnUnmetRequirementLeavesTheGearAsItWas()
         {
             var player = Make.PlayerWith(0);

@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Melvania.Base.Structure;
+using Melvania.RpgSimGame.Database;
 using Melvania.RpgSimGame.Entity;
 using Melvania.RpgSimGame.Game;
 using Xunit;
@@ -31,6 +34,31 @@ namespace Melvania.Tests.Rules
             {
                 Assert.Equal(rarity, Content.GenerateItem(seed, 1337, null, rarity, "Rat").RarityVal);
             }
+        }
+
+        [Fact]
+        public void ARarityThatNoNameInTheSetRollsIsStillGiven()
+        {
+            // Zombie's Legendary names are masks: none of the 16 rolls Legendary in world 1.
+            var run = Task.Run(() => Content.GenerateItem(0, 1, new List<ItemType> { ItemType.HeadArmor }, Rarity.Legendary, "Zombie"));
+
+            Assert.True(run.Wait(10000), "the name loop never ends");
+            var item = run.Result;
+            Assert.Contains("Mask", item.Tags);
+            Assert.Equal(Rarity.Legendary, item.RarityVal);
+        }
+
+        [Fact]
+        public void AMobFromTheDatabaseDropsOnlyItsRandomDropTypes()
+        {
+            NewGame();
+            var rat = (Mob)BaseMonoBehaviour.Get<DatabaseController>().MobDatabase.Mobs.First(x => x.Id == "Rat").Clone();
+            UnityEngine.Random.InitState(1);
+
+            var types = Enumerable.Range(0, 20).Select(x => rat.DetermineRandDropForRarity(Rarity.Common)).Where(x => x != null).Select(x => x.TypeVal).ToList();
+
+            Assert.NotEmpty(types);
+            Assert.All(types, x => Assert.Contains(x, new[] { ItemType.HeadArmor, ItemType.LegArmor, ItemType.BodyArmor }));
         }
 
         private static string Describe(Item item) => string.Join("|", item.Id, item.Type, item.Rarity, item.Sprite, item.FlavorText, string.Join(",", item.Tags),

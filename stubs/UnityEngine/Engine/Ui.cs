@@ -69,6 +69,7 @@ namespace UnityEngine.UI
     public class Button : MonoBehaviour
     {
         public UnityEvent onClick { get; } = new UnityEvent();
+        public bool interactable = true;
     }
 
     public class InputField : MonoBehaviour
