@@ -29,9 +29,9 @@ namespace Melvania.RpgSimGame.Entity
         /// <summary>
         /// Removes every mod with that Id, so two sources that share an Id are removed together.
         /// </summary>
-        public void Unmod(string name)
+        public void Unmod(string id)
         {
-            Mods.RemoveAll(x => x.Id == name);
+            Mods.RemoveAll(x => x.Id == id);
         }
 
         public Attr Clone()

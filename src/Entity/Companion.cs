@@ -15,12 +15,12 @@ namespace Melvania.RpgSimGame.Entity
         /// </summary>
         public void SetLevel(int level)
         {
-            var leng = StatProgress.Keys.Count;
+            var progressCount = StatProgress.Keys.Count;
             var statProgLevel = 0;
 
             for (var i = 0; i < level; i++)
             {
-                var iMod = statProgLevel % leng;
+                var iMod = statProgLevel % progressCount;
                 var stat = StatProgress[iMod];
                 Stats[stat]++;
                 // Re-derives the stat mods after each point so attributes track Stats.
@@ -45,13 +45,13 @@ namespace Melvania.RpgSimGame.Entity
             // Level before the gain. base.GainXp has already raised Level by ret.
             var currentLevel = Level - ret;
 
-            var leng = StatProgress.Keys.Count;
+            var progressCount = StatProgress.Keys.Count;
 
             for (var i = 0; i < ret; i++)
             {
                 // Continues the cycle from the old level, so the stat order matches SetLevel. From
                 // level 3 with 4 entries, the next point goes to index 3, then 0.
-                var iMod = currentLevel % leng;
+                var iMod = currentLevel % progressCount;
                 var stat = StatProgress[iMod];
                 Stats[stat]++;
                 ApplyStats();

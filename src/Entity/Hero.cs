@@ -24,9 +24,9 @@ namespace Melvania.RpgSimGame.Entity
 
         public override string StageName => NickName;
 
-        public Item GetGear(string itemName)
+        public Item GetGear(string itemType)
         {
-            if (Gear.ContainsKey(itemName)) return Gear[itemName];
+            if (Gear.ContainsKey(itemType)) return Gear[itemType];
 
             return null;
         }

@@ -96,7 +96,7 @@ namespace Melvania.RpgSimGame.Entity
             var db = BaseMonoBehaviour.Get<DatabaseController>();
 
             // The chance comes from the tier being rolled.
-            var dropRate = GameConfig.DropDateForRarity(rarity);
+            var dropRate = GameConfig.DropRateForRarity(rarity);
             var dropPass = UnityEngine.Random.Range(0f, 0.99999f) < dropRate;
 
             if (!dropPass) return null;
@@ -118,7 +118,7 @@ namespace Melvania.RpgSimGame.Entity
 
             // Uses the mob's own DropRarity, not the tier being rolled, so every random roll from
             // one mob has the same chance.
-            var dropRate = GameConfig.DropDateForRarity(DropRarity);
+            var dropRate = GameConfig.DropRateForRarity(DropRarity);
             var dropPass = UnityEngine.Random.Range(0f, 0.99999f) < dropRate;
 
             if (!dropPass) return null;

@@ -165,8 +165,8 @@ namespace Melvania.RpgSimGame.Game
                             RoomInfo
                         }));
 
-                        // Leaves the ready loop as soon as one side is beaten; the outer check on
-                        // line 183 then ends the room.
+                        // Leaves the ready loop as soon as one side is beaten; the outer check at the
+                        // end of the tick loop then ends the room.
                         if (RoomInfo.IsWinOrLose()) break;
                         readyEntity = Timeline.GetReady();
                     }
@@ -301,9 +301,9 @@ namespace Melvania.RpgSimGame.Game
                         // always drops and a DropRate of 0 drops only on an exact 0 roll.
                         if (Random.Range(0f, 1f) > comDrop.DropRate) continue;
 
-                        var c = (Companion) _databaseController.CompanionDatabase.Companions.First(x => x.Id == comDrop.CompanionId).Clone();
-                        c.SetLevel(CurrentDungeon.Level);
-                        TravelResult.GainedCompanions.Add(c);
+                        var companion = (Companion) _databaseController.CompanionDatabase.Companions.First(x => x.Id == comDrop.CompanionId).Clone();
+                        companion.SetLevel(CurrentDungeon.Level);
+                        TravelResult.GainedCompanions.Add(companion);
                     }
                 }
             }

@@ -39,7 +39,7 @@ namespace Melvania.RpgSimGame.Game
         /// Per-rarity drop rate, kept separate from RandomDropRateForRarity. Common and Rare share
         /// .2 here, while the random table drops off more steeply.
         /// </summary>
-        public static float DropDateForRarity(Rarity rarity)
+        public static float DropRateForRarity(Rarity rarity)
         {
             switch (rarity)
             {

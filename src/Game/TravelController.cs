@@ -64,10 +64,10 @@ namespace Melvania.RpgSimGame.Game {
 
             // The panel named "_DungeonSimPanel" must exist in the scene, or Find returns null and
             // GetComponent throws.
-            IEnumerator enm = _dungeonController.Simulate(dungeon, GameObject.Find("_DungeonSimPanel").GetComponent<DungeonSimPanelUi>());
+            IEnumerator simulation = _dungeonController.Simulate(dungeon, GameObject.Find("_DungeonSimPanel").GetComponent<DungeonSimPanelUi>());
             // The coroutine is drained synchronously, so the whole run is simulated up front
             // within this frame.
-            while (enm.MoveNext()) { }
+            while (simulation.MoveNext()) { }
 
             TravelResult travelResult = _dungeonController.TravelResult;
 
@@ -75,7 +75,7 @@ namespace Melvania.RpgSimGame.Game {
             _gameController.Player.WaitInfo.Type = WaitType.Dungeon;
             // RealFinish scales the crawl time by the simulated progress, floored at a quarter.
             // With a 200 s crawl: progress 0.5 gives 100 s, progress 0.1 gives 50 s.
-            _gameController.Player.WaitInfo.RealFinish = DateTime.Now.AddSeconds(Mathf.Max(((dungeon.GetCrawlDuration(_gameController.Player) * _dungeonController.TravelResult.Progress)), dungeon.GetCrawlDuration(_gameController.Player) / 4f));
+            _gameController.Player.WaitInfo.RealFinish = DateTime.Now.AddSeconds(Mathf.Max(dungeon.GetCrawlDuration(_gameController.Player) * _dungeonController.TravelResult.Progress, dungeon.GetCrawlDuration(_gameController.Player) / 4f));
             // Finish always uses the full crawl duration, whatever progress the run reached.
             _gameController.Player.WaitInfo.Finish = DateTime.Now.AddSeconds(dungeon.GetCrawlDuration(_gameController.Player));
             _gameController.Player.WaitInfo.TravelResult = travelResult;

@@ -23,13 +23,13 @@ namespace Melvania.RpgSimGame.Input {
                 }
 
                 // A zero-direction ray only hits colliders at the clicked point.
-                RaycastHit2D raycatHit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(UnityEngine.Input.mousePosition), Vector2.zero);
-                if (raycatHit.collider != null) {
-                    if (raycatHit.collider.tag == "MapNode") {
-                        (Get<UiController>().Panels["MapPanel"] as MapPanelUi).OnMapNodeSelected(raycatHit.collider.GetComponent<MapNode>());
+                RaycastHit2D raycastHit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(UnityEngine.Input.mousePosition), Vector2.zero);
+                if (raycastHit.collider != null) {
+                    if (raycastHit.collider.tag == "MapNode") {
+                        (Get<UiController>().Panels["MapPanel"] as MapPanelUi).OnMapNodeSelected(raycastHit.collider.GetComponent<MapNode>());
                     }
-                    if (raycatHit.collider.tag == "BuildingNode") {
-                        (Get<UiController>().Panels["TownPanel"] as TownPanelUi).OnBuildingNodeSelected(raycatHit.collider.GetComponent<BuildingNode>());
+                    if (raycastHit.collider.tag == "BuildingNode") {
+                        (Get<UiController>().Panels["TownPanel"] as TownPanelUi).OnBuildingNodeSelected(raycastHit.collider.GetComponent<BuildingNode>());
                     }
                 }
             }

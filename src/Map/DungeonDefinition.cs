@@ -65,14 +65,14 @@ namespace Melvania.RpgSimGame.Map {
         public int GetCrawlDuration(Player player) {
             // Grows 11% per level: level 0 gives 50, level 10 gives about 142, then it is clamped
             // to the range 10 to 1800 seconds.
-            float power = 50f * Mathf.Pow(1.11f, Level);
-            power = Mathf.Clamp(power, 10, 1800);
+            float duration = 50f * Mathf.Pow(1.11f, Level);
+            duration = Mathf.Clamp(duration, 10, 1800);
             if (player.CompletedDungeons.Contains(Id)) {
                 // A dungeon already completed takes a fifth of the time, e.g. 142 becomes 28.4,
                 // rounded up to 29.
-                power /= 5;
+                duration /= 5;
             }
-            return Mathf.CeilToInt(power);
+            return Mathf.CeilToInt(duration);
 
         }
     }

@@ -143,8 +143,8 @@ namespace Melvania.RpgSimGame.Map {
             // Angle is unsigned, 0 to 180; the sign of the y component makes it signed, so a
             // downward line gets a negative rotation.
             float rotationValue = Vector3.Angle(diff, xAxis);
-            float dot = Mathf.Sign(Vector3.Dot(diff, yAxis));
-            rotationValue = dot * rotationValue;
+            float sign = Mathf.Sign(Vector3.Dot(diff, yAxis));
+            rotationValue = sign * rotationValue;
 
             line.transform.localRotation = Quaternion.Euler(0, 0, rotationValue);
             // The length is divided by the map's x scale because the line is parented to the map

@@ -52,12 +52,12 @@ namespace Melvania.RpgSimGame.Map {
 
             // Grows 13% per level: level 10 gives about 272, clamped to 30 to 5400 seconds, then
             // divided by five for towns already visited.
-            float power = 80f * Mathf.Pow(1.13f, level);
-            power = Mathf.Clamp(power, 30, 5400);
+            float duration = 80f * Mathf.Pow(1.13f, level);
+            duration = Mathf.Clamp(duration, 30, 5400);
             if (player.TraveledTowns.Contains(Id)) {
-                power /= 5;
+                duration /= 5;
             }
-            return Mathf.CeilToInt(power);
+            return Mathf.CeilToInt(duration);
         }
     }
 }

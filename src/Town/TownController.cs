@@ -64,13 +64,13 @@ namespace Melvania.RpgSimGame.Town {
             Destroy(town.transform.Find("objects").gameObject);
 
             foreach (BuildingDefinition building in CurrentTown.Buildings) {
-                List<BuildingIndicator> buildingIndiscators = _buildingIndicators.Where(x => x.Occupied == false).ToList();
-                if (buildingIndiscators.Count == 0) {
+                List<BuildingIndicator> freeIndicators = _buildingIndicators.Where(x => x.Occupied == false).ToList();
+                if (freeIndicators.Count == 0) {
                     // A template needs at least as many slots as the town has buildings.
                     throw new Exception("Template ran out of building spaces.");
                 }
 
-                BuildingIndicator buildingIndicator = buildingIndiscators[UnityEngine.Random.Range(0, buildingIndiscators.Count)];
+                BuildingIndicator buildingIndicator = freeIndicators[UnityEngine.Random.Range(0, freeIndicators.Count)];
                 GameObject buildingObj = Instantiate(_prefabController.GetPrefab("BuildingIcon"));
                 buildingObj.transform.SetParent(transform);
                 buildingObj.transform.localPosition = buildingIndicator.Pos;

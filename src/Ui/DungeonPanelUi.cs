@@ -207,11 +207,11 @@ namespace Melvania.RpgSimGame.Ui
 					// Mobs get their own column at x +2 with the same 1.6 spacing, and start from
 					// slot 0.
 					i = 0;
-					foreach (EntityBase mobD in roomInfo.Mobs)
+					foreach (EntityBase mob in roomInfo.Mobs)
 					{
             // Create dynamic avatar
             GameObject obj = Instantiate(_prefabController.GetPrefab("DungeonEntity"));
-            obj.transform.Find("EntityAvatar").GetComponent<EntityAvatar>().Set((Mob) mobD);
+            obj.transform.Find("EntityAvatar").GetComponent<EntityAvatar>().Set((Mob) mob);
             obj.transform.SetParent(_dungeonTransform, false);
 						obj.transform.localPosition = roomPos + new Vector3(2f, 0f, 0f);
 						
@@ -219,11 +219,11 @@ namespace Melvania.RpgSimGame.Ui
 						obj.transform.localPosition -= new Vector3(0, i * 1.6f, 0f);
 						obj.transform.localPosition += new Vector3(0, (roomInfo.Mobs.Count - 1) * 0.8f);
 
-						obj.transform.Find("EntityName").GetComponent<TextMesh>().text = mobD.StageName;
+						obj.transform.Find("EntityName").GetComponent<TextMesh>().text = mob.StageName;
 
 						entityUi = new DungeonEntityUi();
-						entityUi.Set(obj, mobD);
-						_roomEntities.Add(mobD.UniqueId, entityUi);
+						entityUi.Set(obj, mob);
+						_roomEntities.Add(mob.UniqueId, entityUi);
 
 						i++;
 					}
@@ -453,11 +453,11 @@ namespace Melvania.RpgSimGame.Ui
 			// Update existing
 			IEnumerable<IGrouping<EntityBase, ActiveEffect>> groupedFx = currentFx.GroupBy(x => x.Target);
 
-			foreach (IGrouping<EntityBase, ActiveEffect> entity in groupedFx)
+			foreach (IGrouping<EntityBase, ActiveEffect> targetEffects in groupedFx)
 			{
 				int i = 0;
 
-				foreach (ActiveEffect eff in entity)
+				foreach (ActiveEffect eff in targetEffects)
 				{
 					_activeEffectUis[eff].UpdateUi(eff);
 					// The slot index restarts at 0 for each target, so icons stack per entity.
@@ -493,7 +493,7 @@ namespace Melvania.RpgSimGame.Ui
 
 				if (cameraFollows && mover != null)
 				{
-					Camera.main.transform.position = new Vector3(mover.position.x, mover.position.y + 0f, Camera.main.transform.position.z);
+					Camera.main.transform.position = new Vector3(mover.position.x, mover.position.y, Camera.main.transform.position.z);
 				}
 				yield return new WaitForEndOfFrame();
 			}

@@ -62,16 +62,16 @@ namespace Melvania.RpgSimGame.Ui
             _offhandSprite.enabled = false;
         }
 
-        private void SetSprite(Image spriteRenderer, ItemType itemType, Hero hero)
+        private void SetSprite(Image image, ItemType itemType, Hero hero)
         {
             Item item = hero.GetGear(itemType.ToString());
             if(item != null)
             {
-                spriteRenderer.enabled = true;
-                spriteRenderer.sprite = _spriteController.GetSprite(item.Sprite);
+                image.enabled = true;
+                image.sprite = _spriteController.GetSprite(item.Sprite);
             }
             else
-                spriteRenderer.enabled = false;
+                image.enabled = false;
         }
     }
 }

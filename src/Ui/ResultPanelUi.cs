@@ -95,12 +95,12 @@ namespace Melvania.RpgSimGame.Ui
 
             // The return value is read as the number of levels gained, so any value above zero
             // triggers a level-up popup.
-            var level = _gameController.Player.GainXp(travelResult.GainedXp);
+            var levelsGained = _gameController.Player.GainXp(travelResult.GainedXp);
             var isLastDungeon = _mapController.CurrentMap.EndDungeon == _gameController.Player.WaitInfo.DestinationId;
 
             // Finishing the last dungeon leads to the end panel, so level, companion and join
             // popups are held back in that case.
-            if (level > 0 && (!isLastDungeon || !travelResult.Done))
+            if (levelsGained > 0 && (!isLastDungeon || !travelResult.Done))
             {
                 _notificationController.Show($"Experience from the scavenge made you stronger. " +
                                              $"You are now level {_gameController.Player.Hero.Level}.", hero:_gameController.Player.Hero);
@@ -108,14 +108,14 @@ namespace Melvania.RpgSimGame.Ui
 
             // Every party member gets the same full XP amount; it is not split between them.
             _gameController.Player.Credits += travelResult.GainedCredits;
-            foreach (var dungeonParty in _gameController.Player.DungeonParty)
+            foreach (var companion in _gameController.Player.DungeonParty)
             {
-                level = dungeonParty.GainXp(travelResult.GainedXp);
+                levelsGained = companion.GainXp(travelResult.GainedXp);
 
-                if (level > 0 && (!isLastDungeon || !travelResult.Done))
+                if (levelsGained > 0 && (!isLastDungeon || !travelResult.Done))
                 {
-                    _notificationController.Show($"{dungeonParty.EntityName} feels better and stronger. " +
-                                                 $"He is now level {dungeonParty.Level}.", hero: dungeonParty);
+                    _notificationController.Show($"{companion.EntityName} feels better and stronger. " +
+                                                 $"He is now level {companion.Level}.", hero: companion);
                 }
             }
 

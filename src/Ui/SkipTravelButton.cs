@@ -12,24 +12,24 @@ namespace Melvania.RpgSimGame.Ui
         [HideInInspector]
         public Action AdWatched;
 
-        private Button _mButton;
+        private Button _button;
 
         [HideInInspector]
         public readonly string PlacementId = "rewardedVideo";
 
         private void Start()
         {
-            _mButton = GetComponent<Button>();
-            if (_mButton)
+            _button = GetComponent<Button>();
+            if (_button)
             {
-                _mButton.onClick.AddListener(ShowAd);
+                _button.onClick.AddListener(ShowAd);
             }
         }
 
         private void Update()
         {
             // The button can be clicked only while a rewarded ad is ready.
-            _mButton.interactable = Advertisement.IsReady(PlacementId);
+            _button.interactable = Advertisement.IsReady(PlacementId);
         }
 
         private void ShowAd()

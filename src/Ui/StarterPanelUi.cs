@@ -46,17 +46,17 @@ namespace Melvania.RpgSimGame.Ui
             var startingClassHolderPrefab = _prefabController.GetPrefab("StartingClassHolder");
             foreach (var starterClass in starterClasses)
             {
-                var tmpHolder = Instantiate(startingClassHolderPrefab);
+                var holder = Instantiate(startingClassHolderPrefab);
                 // Classes are keyed by EntityName, so two starter classes with the same name would
                 // throw on Add.
-                _startingClassHolders.Add(starterClass.EntityName, tmpHolder);
-                tmpHolder.transform.SetParent(_startingClassPanel.transform, false);
+                _startingClassHolders.Add(starterClass.EntityName, holder);
+                holder.transform.SetParent(_startingClassPanel.transform, false);
 
-                tmpHolder.transform.Find("Name").GetComponent<Text>().text = starterClass.EntityName;
+                holder.transform.Find("Name").GetComponent<Text>().text = starterClass.EntityName;
                 // The lambda captures this copy, so each button selects its own class.
                 var localStarterClass = starterClass;
-                tmpHolder.transform.Find("EntityAvatarUi").GetComponent<EntityAvatarUi>().Set(starterClass);
-                tmpHolder.GetComponent<Button>().onClick.AddListener(() =>
+                holder.transform.Find("EntityAvatarUi").GetComponent<EntityAvatarUi>().Set(starterClass);
+                holder.GetComponent<Button>().onClick.AddListener(() =>
                 {
                     OnStartingClassSelect(localStarterClass.EntityName);
                 });
