@@ -13,9 +13,6 @@ namespace Melvania.RpgSimGame.Database
     public partial class SkillDatabase
     {
 
-        public SkillDatabase() {}
-
-
         public float IfLowPower(Skill skill, EntityBase user, float currScore, float penalty)
         {
             // The penalty also applies when power exactly equals the requirement, because a zero

@@ -8,8 +8,7 @@ namespace Melvania.RpgSimGame.Entity
     {
         public static Attr Get(this List<Attr> attrs, string attrName)
         {
-            var got = attrs.FirstOrDefault(x => x.Name == attrName);
-            return got;
+            return attrs.FirstOrDefault(x => x.Name == attrName);
         }
 
         /// <summary>

@@ -24,10 +24,6 @@ namespace Melvania.RpgSimGame.Entity
 
         public abstract EntityBase Clone();
 
-        protected EntityBase()
-        {
-        }
-
                 /// <summary>
                 /// Sets the level on every attribute mod, which rescales LevelMod-based values.
                 /// </summary>

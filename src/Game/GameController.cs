@@ -30,10 +30,6 @@ namespace Melvania.RpgSimGame.Game
         private NotificationController _notificationController;
         private InputController _inputController;
 
-        public GameController()
-        {
-        }
-
         public override void WakeUp()
         {
             // Base wake-up runs before notifications are initialised.

@@ -16,12 +16,12 @@ namespace Melvania.RpgSimGame.Game
         /// </summary>
         public List<EntityBase> Foes(EntityBase entityBase)
         {
-            return entityBase is Melvania.RpgSimGame.Entity.Hero ? Mobs : Heros;
+            return entityBase is Hero ? Mobs : Heros;
         }
 
         public List<EntityBase> Friends(EntityBase entityBase)
         {
-            return entityBase is Melvania.RpgSimGame.Entity.Hero ? Heros : Mobs;
+            return entityBase is Hero ? Heros : Mobs;
         }
 
         /// <summary>

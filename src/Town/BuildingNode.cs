@@ -13,8 +13,7 @@ namespace Melvania.RpgSimGame.Town {
         public void SetSprite() {
             // The sprite name is "building_" plus the lowercase enum name, so the sprite assets
             // must follow that naming.
-            Sprite sp = Get<Base.Controller.SpriteController>().GetSprite("building_" + BuildingType.ToString().ToLower());
-            GetComponent<SpriteRenderer>().sprite = sp;
+            GetComponent<SpriteRenderer>().sprite = Get<Base.Controller.SpriteController>().GetSprite("building_" + BuildingType.ToString().ToLower());
         }
     }
 }

@@ -12,12 +12,12 @@ namespace Melvania.RpgSimGame.Ui
 {
     public class BuildingPanelUi : BasePanelUi
     {
-        private UnityEngine.UI.Button _backToTownButton;
-        private UnityEngine.UI.Text _creditsText;
+        private Button _backToTownButton;
+        private Text _creditsText;
         private UiController _uiController;
         private GameController _gameController;
         private TownController _townController;
-        private UnityEngine.UI.Text _headingText;
+        private Text _headingText;
 
         public BuildingDefinition CurrentBuilding;
         public Dictionary<BuildingType, BaseBuildingPanelUi> BuildingPanels;
@@ -29,9 +29,9 @@ namespace Melvania.RpgSimGame.Ui
             _backToTownButton = transform.Find("BottomPanel").Find("BackToTownButton").GetComponent<Button>();
             _backToTownButton.onClick.AddOnlyListener(OnBackToTownClicked);
 
-            _creditsText = transform.Find("BottomPanel").Find("CreditsText").GetComponent<UnityEngine.UI.Text>();
+            _creditsText = transform.Find("BottomPanel").Find("CreditsText").GetComponent<Text>();
 
-            _headingText = transform.Find("TopPanel").Find("HeadingText").GetComponent<UnityEngine.UI.Text>();
+            _headingText = transform.Find("TopPanel").Find("HeadingText").GetComponent<Text>();
 
             // Each BuildingType maps to one child panel; a type with no entry throws on Show.
             BuildingPanels = new Dictionary<BuildingType, BaseBuildingPanelUi>();

@@ -13,7 +13,7 @@ namespace Melvania.RpgSimGame.Ui
         /// </summary>
         public void AddSkillUse(EntityBase user, Skill skill, List<EntityBase> targets)
         {
-            Text text = transform.Find("Text").GetComponent<UnityEngine.UI.Text>();
+            Text text = transform.Find("Text").GetComponent<Text>();
 
             string combatFeedLine;
 
@@ -38,7 +38,7 @@ namespace Melvania.RpgSimGame.Ui
 
         public void AddLoot(EntityBase entity, List<Item> droppedItems)
         {
-            Text text = transform.Find("Text").GetComponent<UnityEngine.UI.Text>();
+            Text text = transform.Find("Text").GetComponent<Text>();
 
             string combatFeed = "Looted corpse of " + entity.StageName + ": ";
 
@@ -57,7 +57,7 @@ namespace Melvania.RpgSimGame.Ui
 
         public void ResetText()
         {
-            Text text = transform.Find("Text").GetComponent<UnityEngine.UI.Text>();
+            Text text = transform.Find("Text").GetComponent<Text>();
             text.text = string.Empty;
         }
     }

@@ -8,9 +8,9 @@ namespace Melvania.RpgSimGame.Ui
     public class CompanionPanelUi : BaseMonoBehaviour
     {
         [HideInInspector] public Companion Companion;
-        [HideInInspector] public UnityEngine.UI.Text Text;
-        [HideInInspector] public UnityEngine.UI.Button Button1;
-        [HideInInspector] public UnityEngine.UI.Button Button2;
+        [HideInInspector] public Text Text;
+        [HideInInspector] public Button Button1;
+        [HideInInspector] public Button Button2;
         [HideInInspector] public EntityAvatarUi EntityAvatarUi;
         
         /// <summary>
@@ -19,9 +19,9 @@ namespace Melvania.RpgSimGame.Ui
         public void Set(Companion companion)
         {
             EntityAvatarUi = transform.Find("Bg").Find("EntityAvatarUi").GetComponent<EntityAvatarUi>();
-            Text = transform.Find("Text").GetComponent<UnityEngine.UI.Text>();
-            Button1 = transform.Find("Button1").GetComponent<UnityEngine.UI.Button>();
-            Button2 = transform.Find("Button2").GetComponent<UnityEngine.UI.Button>();
+            Text = transform.Find("Text").GetComponent<Text>();
+            Button1 = transform.Find("Button1").GetComponent<Button>();
+            Button2 = transform.Find("Button2").GetComponent<Button>();
 
             Text.text = companion.EntityName;
             

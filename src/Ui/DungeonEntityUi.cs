@@ -26,7 +26,7 @@ namespace Melvania.RpgSimGame.Ui
             Entity = entity;
             // Matched by reference; if the entity has no timeline entry, EntityCd stays null and
             // the speed bar shows empty.
-            EntityCd = BaseMonoBehaviour.Get<DungeonController>().Timeline.EntityCds.FirstOrDefault(x => (object)x.Entity == (object)Entity);
+            EntityCd = BaseMonoBehaviour.Get<DungeonController>().Timeline.EntityCds.FirstOrDefault(x => x.Entity == Entity);
 
             UpdateBars();
         }

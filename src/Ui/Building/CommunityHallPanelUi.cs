@@ -115,8 +115,7 @@ namespace Melvania.RpgSimGame.Ui.Building
 			_selectedComp = compPanelUi.Companion;
 			_infoEntityAvatarUi.Set(_selectedComp);
 			_nameText.text = _selectedComp.EntityName;
-			var text = "Level: {0}\nXp: {1} / {2}";
-			text = string.Format(text, _selectedComp.Level, _selectedComp.Xp, _selectedComp.NextLevelReqXp);
+			var text = string.Format("Level: {0}\nXp: {1} / {2}", _selectedComp.Level, _selectedComp.Xp, _selectedComp.NextLevelReqXp);
 
 			foreach (var kv in _selectedComp.Stats)
 			{

@@ -90,10 +90,6 @@ namespace Melvania.RpgSimGame.Ui.Building
             "Dark Orbs are otherwordly objects that will wind time forward if used correctly. That might come in handy when waiting is an unnecessary burden. Still, one should be very careful while handling these dangerous contraptions.",
         }; 
 
-        public LibraryPanelUi()
-        {
-        }
-
         /// <summary>
         /// Caches the child objects by name and puts the panel in its default state, with the Tips
         /// tab selected and every info panel hidden. The child names must match the prefab, since
@@ -153,10 +149,10 @@ namespace Melvania.RpgSimGame.Ui.Building
         {
             base.Initialize(building);
 
-            _prefabController = Melvania.Base.Structure.BaseMonoBehaviour.Get<PrefabController>();
-            _databaseController = Melvania.Base.Structure.BaseMonoBehaviour.Get<DatabaseController>();
-            _mapController = Melvania.Base.Structure.BaseMonoBehaviour.Get<MapController>();
-            _spriteController = Melvania.Base.Structure.BaseMonoBehaviour.Get<SpriteController>();
+            _prefabController = Get<PrefabController>();
+            _databaseController = Get<DatabaseController>();
+            _mapController = Get<MapController>();
+            _spriteController = Get<SpriteController>();
 
             foreach (Transform child in _locationsContent) Destroy(child.gameObject);
             foreach (Transform child in _mobsContent) Destroy(child.gameObject);
@@ -260,7 +256,7 @@ namespace Melvania.RpgSimGame.Ui.Building
         /// beyond the mob's skill count are hidden so icons from the previously shown mob do not
         /// remain.
         /// </summary>
-        public void ShowInfo(Melvania.RpgSimGame.Entity.EntityBase mob)
+        public void ShowInfo(EntityBase mob)
         {
             _mobInfoPanel.SetActive(true);
             _mobInfoImage.sprite = _spriteController.GetSprite(mob.Avatar);

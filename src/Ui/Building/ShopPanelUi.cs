@@ -48,10 +48,6 @@ namespace Melvania.RpgSimGame.Ui.Building
 
         Dictionary<string, ItemPanelUi> _sellItemPanels;
 
-        public ShopPanelUi()
-        {
-        }
-
         public override void WakeUp()
         {
             base.WakeUp();
@@ -86,10 +82,10 @@ namespace Melvania.RpgSimGame.Ui.Building
         {
             base.Initialize(building);
 
-            _prefabController = Melvania.Base.Structure.BaseMonoBehaviour.Get<PrefabController>();
-            _databaseController = Melvania.Base.Structure.BaseMonoBehaviour.Get<DatabaseController>();
-            _randomContentController = Melvania.Base.Structure.BaseMonoBehaviour.Get<RandomContentController>();
-            _mapController = Melvania.Base.Structure.BaseMonoBehaviour.Get<MapController>();
+            _prefabController = Get<PrefabController>();
+            _databaseController = Get<DatabaseController>();
+            _randomContentController = Get<RandomContentController>();
+            _mapController = Get<MapController>();
 
             // Seeding from the building seed alone makes the generated stock and the UniqueId
             // suffixes repeat on every open. That repetition is what lets BoughtItems recognise

@@ -20,7 +20,7 @@ namespace Melvania.RpgSimGame.Ui.Building
         [HideInInspector] public TrainingData TrainingData;
 
         private Transform _trainingContent;
-        private UnityEngine.UI.Text _trainPointsText;
+        private Text _trainPointsText;
         private PrefabController _prefabController;
 
         public override void WakeUp()
@@ -28,7 +28,7 @@ namespace Melvania.RpgSimGame.Ui.Building
             base.WakeUp();
 
             _trainingContent = transform.Find("TrainPanel").Find("Viewport").Find("Content");
-            _trainPointsText = transform.Find("TrainPointsText").GetComponent<UnityEngine.UI.Text>();
+            _trainPointsText = transform.Find("TrainPointsText").GetComponent<Text>();
         }
 
         public override void Initialize(BuildingDefinition building)
